@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public class openGate : MonoBehaviour
+{
+    FPSPlayer player;
+    public BreakableObjectNew trigger1;
+ 
+    public Animation animz;
+	public AudioClip successSound;
+	
+	bool soundPlayed;
+ 	public bool unlocked;
+	
+	/// <summary>
+	/// Polls trigger1.broken every checkTimer seconds instead of every frame.
+	/// </summary>
+	float checkTimer1;
+	public float checkTimer;
+	public GameObject lockIndicator;
+
+    void Start()
+    {
+        // The door clip plays once and stops instead of looping.
+        animz["doorOpenSample1"].wrapMode = WrapMode.Once;
+        lockIndicator.GetComponent<Renderer>().material.color = Color.red;
+
+	    player = Locator.Get<FPSPlayer>();
+    }
+
+    void Update()
+    {
+        checkTimer1 += Time.deltaTime;
+        if (checkTimer1 >= checkTimer)
+        {
+            Check();
+            checkTimer1 = 0;
+        }
+    }
+
+    void Check()
+    {
+        if (trigger1.broken)
+        {
+            lockIndicator.GetComponent<Renderer>().material.color = Color.green;
+            unlocked = true;
+			// Check keeps running while broken, so this flag limits the success sound to one play.
+			if ( !soundPlayed )
+			{
+				player.GetComponent<AudioSource>().PlayOneShot( successSound, .45f );
+				soundPlayed = true;
+			}
+        }
+    }
+	public void OpenDoor()
+	{
+		animz.Play("doorOpenSample1");
+		// Disabling stops Update, so the lock is no longer polled after the door opens.
+		enabled = false;
+	}
+}
