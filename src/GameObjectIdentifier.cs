@@ -190,7 +190,7 @@ public class GameObjectIdentifier {
         // Enum.GetValues yields values in ascending numeric order, so when two lists are
         // identical, the lower-valued type is returned.
         foreach (RecognizedType recognizedType in Enum.GetValues(typeof(RecognizedType))) {
-			if (RECOGNIZED_TYPES[(int)recognizedType].SequenceEqual(componentNames)) {
+			if (RECOGNIZED_TYPES[(int)recognizedType] != null && RECOGNIZED_TYPES[(int)recognizedType].SequenceEqual(componentNames)) {
 				return recognizedType;
 			}
 		}

@@ -427,7 +427,7 @@ public class ResultScreenController : MonoBehaviour, IPopup
 		int balance = BlockCurrency.Balance; // Current currency holdings
 
 		// Just save the data first before playing the bonus cubes animation incase the player quits during results screen
-		BlockCurrency.Add(balance + gold);
+		BlockCurrency.Add(gold);
 
 		UpdateScore(balance + gold, 1f,
 			() => {

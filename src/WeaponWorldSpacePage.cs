@@ -50,7 +50,7 @@ public class WeaponWorldSpacePage : MonoBehaviour
     private void Start()
     {
 		Set ();
-        UIWeaponUpgradeScreen screen = Finder.Get<UIWeaponUpgradeScreen>();
+        UIWeaponUpgradeScreen screen = Locator.Get<UIWeaponUpgradeScreen>();
         screen.UpdateSelectedWeapon(Selected);
 	}
 

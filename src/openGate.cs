@@ -3,7 +3,7 @@ using UnityEngine;
 public class openGate : MonoBehaviour
 {
     FPSPlayer player;
-    public BreakableObjectNew trigger1;
+    public BreakableObject trigger1;
  
     public Animation animz;
 	public AudioClip successSound;

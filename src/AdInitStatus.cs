@@ -1,0 +1,10 @@
+/// <summary>
+/// Outcome of AdMobAdNetwork.Initialize.
+/// </summary>
+public enum AdInitStatus
+{
+    Uninitialized,
+    NoAdsOnThisPlatform,
+    NoAppKeyProvided,
+    Initialized
+}

@@ -1,0 +1,22 @@
+using System;
+
+/// <summary>
+/// A span of floats from min to max.
+/// </summary>
+[Serializable]
+public struct FloatRange
+{
+    public float min;
+    public float max;
+
+    public FloatRange(float min, float max)
+    {
+        this.min = min;
+        this.max = max;
+    }
+
+    public override string ToString()
+    {
+        return string.Format("[{0}, {1}]", min, max);
+    }
+}

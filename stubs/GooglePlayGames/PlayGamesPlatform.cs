@@ -1,0 +1,82 @@
+// Stand-in for Google Play Games (GooglePlayGames, GooglePlayGames.BasicApi): plain sign-in and leaderboards held in memory for the one local player.
+using System;
+using System.Collections.Generic;
+using GooglePlayGames.BasicApi;
+using UnityEngine;
+
+namespace GooglePlayGames.BasicApi
+{
+    public enum LeaderboardTimeSpan { Daily = 1, Weekly = 2, AllTime = 3 }
+    public enum LeaderboardStart { TopScores = 1, PlayerCentered = 2 }
+    public enum LeaderboardCollection { Public = 1, Social = 2 }
+
+    public class LeaderboardScoreData
+    {
+        public string Id;
+        public bool Valid;
+        public PlayGamesScore[] Scores = new PlayGamesScore[0];
+    }
+}
+
+namespace GooglePlayGames
+{
+    public class PlayGamesScore
+    {
+        public string userID;
+        public long value;
+        public int rank;
+    }
+
+    public class PlayGamesPlatform
+    {
+        public const string LocalUserId = "local-player";
+        public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
+
+        /// <summary>Host only (not the service's API): whether sign-in succeeds.</summary>
+        public bool SignInSucceeds = true;
+        /// <summary>Host only: the leaderboards whose UI was shown, in order.</summary>
+        public readonly List<string> ShownLeaderboards = new List<string>();
+        /// <summary>Best score per leaderboard; every time span sees the same all-time best.</summary>
+        public readonly Dictionary<string, long> BestScores = new Dictionary<string, long>();
+        bool m_Authenticated;
+
+        /// <summary>Host only: a fresh, signed-out service.</summary>
+        public static void HostReset() { Instance = new PlayGamesPlatform(); }
+
+        public bool IsAuthenticated() { return m_Authenticated; }
+
+        public void Authenticate(Action<bool> callback)
+        {
+            m_Authenticated = SignInSucceeds;
+            Debug.Log("[PlayGames] Sign-in " + (m_Authenticated ? "succeeded" : "failed"));
+            callback?.Invoke(m_Authenticated);
+        }
+
+        public void ReportScore(long score, string board, Action<bool> callback)
+        {
+            if (m_Authenticated)
+            {
+                long best;
+                if (!BestScores.TryGetValue(board, out best) || score > best) BestScores[board] = score;
+            }
+            callback?.Invoke(m_Authenticated);
+        }
+
+        public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
+            LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
+        {
+            var data = new LeaderboardScoreData { Id = leaderboardId, Valid = m_Authenticated };
+            long best;
+            if (m_Authenticated && rowCount > 0 && leaderboardId != null && BestScores.TryGetValue(leaderboardId, out best))
+                data.Scores = new[] { new PlayGamesScore { userID = LocalUserId, value = best, rank = 1 } };
+            callback(data);
+        }
+
+        public void ShowLeaderboardUI(string leaderboardId)
+        {
+            if (!m_Authenticated) { Debug.LogWarning("[PlayGames] ShowLeaderboardUI while signed out"); return; }
+            ShownLeaderboards.Add(leaderboardId);
+            Debug.Log("[PlayGames] Showing leaderboard " + leaderboardId);
+        }
+    }
+}

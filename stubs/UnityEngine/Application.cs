@@ -1,0 +1,31 @@
+// Stand-in for the Unity engine (UnityEngine.Application): app identity, a platform and reachability the host sets, and opened URLs recorded.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+    public static class Application
+    {
+        public static string identifier { get; set; } = "com.example.game";
+        public static string version { get; set; } = "1.0";
+        public static bool isEditor { get { return false; } }
+        /// <summary>Settable by the host (stand-in only).</summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        /// <summary>Settable by the host (stand-in only).</summary>
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        /// <summary>Every URL OpenURL was given (stand-in only).</summary>
+        public static readonly List<string> openedURLs = new List<string>();
+
+        public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL " + url); }
+
+        internal static void Clear()
+        {
+            identifier = "com.example.game"; version = "1.0";
+            platform = RuntimePlatform.LinuxPlayer; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            openedURLs.Clear();
+        }
+    }
+}
