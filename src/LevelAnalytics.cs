@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Per-level counts, sent once: by SendAnalytics when the level is finished, or when the level is
-/// left unfinished.
+/// Per-level counts, sent once by SendAnalytics.
 /// </summary>
 public class LevelAnalytics : MonoBehaviour
 {
@@ -27,10 +26,5 @@ public class LevelAnalytics : MonoBehaviour
             { "Waves", waves },
             { "IsLevelFinished", isLevelfinished }
         });
-    }
-
-    void OnDestroy()
-    {
-        SendAnalytics();
     }
 }

@@ -85,8 +85,7 @@ public class SaveLifeScript : MonoBehaviour {
             {
                 mLaunchController = Locator.Get<LaunchController>();
             }
-            // The ad and its counters run only for players without NoAds or IAPLife. UI.AdsCount
-            // below is incremented either way.
+            // The ad and its counters, UI.AdsCount too, run only for players without NoAds or IAPLife.
             if (mLaunchController && !mLaunchController.NoAds && !mLaunchController.IAPLife)
             {
                 AdCentral.ShowAd("Ad5Death");
@@ -103,8 +102,8 @@ public class SaveLifeScript : MonoBehaviour {
                 {
                     ABTest_Level1Measurements.instance.Level1AdsCount("Save me button");
                 }
+                UI.AdsCount += 1;
             }
-            UI.AdsCount += 1;
             gameObject.SetActive(false);
             // Both choices set Time.timeScale back to 1, so the game resumes whichever button is
             // pressed.

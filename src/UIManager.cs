@@ -18,7 +18,7 @@ public class UIManager : MonoBehaviour
     public SceneLoader Loader;
 
     /// <summary>
-    /// Revives taken in this level, counted whether or not an ad was shown.
+    /// Revive ads shown in this level (none for players with NoAds or IAPLife).
     /// </summary>
     public int AdsCount;
 

@@ -206,7 +206,7 @@ public class WeaponTrajectory : MonoBehaviour
     }
 
     /// <summary>
-    /// Loops until stopped by OnCollisionEnter or restarted by FirstTimeCoroutine.
+    /// Loops until stopped by OnCollisionEnter or OnDisable, or restarted by FirstTimeCoroutine.
     /// </summary>
     private IEnumerator InvBall()
     {
@@ -230,6 +230,9 @@ public class WeaponTrajectory : MonoBehaviour
         {
             crosshairUI.SetActive(true);
         }
+        // The loop would lay the dots again while off; OnEnable starts it anew.
+        if (invokeDummyBall != null)
+            StopCoroutine(invokeDummyBall);
         for (int i = 0; i < dotsPool.Count;i ++)
         {
             dotsPool[i].SetActive(false);

@@ -18,6 +18,7 @@ public class StartTests : EngineTest
         Assert.Equal("1", ReadLoadBVC.BVC);
         Assert.Equal(AdInitStatus.Initialized, AdMobAdNetwork.initStatus);
         Assert.Equal("AMMO: 12/150", UIInformationManager.Instance.m_AmmoText.text);
+        Assert.Equal(12, Object.FindObjectOfType<Weapon>().bulletsLeft);
         Assert.Equal(0f, enemy.hitPoints);
         AssertNoScriptErrors();
     }

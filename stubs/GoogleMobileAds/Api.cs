@@ -10,6 +10,10 @@ namespace GoogleMobileAds.Api
     public static class MobileAds
     {
         internal static string s_NextLoadError;
+        internal static bool s_SkipNextReward, s_ClickNextAd;
+
+        /// <summary>Host only (not SDK API): every ad request the game made, with its ad unit id, oldest first.</summary>
+        public static readonly List<(string adUnitId, AdRequest request)> Requests = new List<(string adUnitId, AdRequest request)>();
 
         /// <summary>Each call starts a fresh session: the host's Reset re-runs the game's start-up, and the rewarded singleton must not keep the last run's listeners.</summary>
         public static void Initialize(string appId)
@@ -22,6 +26,26 @@ namespace GoogleMobileAds.Api
         public static void FailNextLoad(string message)
         {
             s_NextLoadError = message;
+        }
+
+        /// <summary>Host only (not SDK API): the user closes the next rewarded ad shown before its reward.</summary>
+        public static void SkipNextReward()
+        {
+            s_SkipNextReward = true;
+        }
+
+        /// <summary>Host only (not SDK API): the user clicks the next ad shown, leaving the app before it closes.</summary>
+        public static void ClickNextAd()
+        {
+            s_ClickNextAd = true;
+        }
+
+        /// <summary>Host only (not SDK API): clears the requests and the pending host choices.</summary>
+        static void HostReset()
+        {
+            s_NextLoadError = null;
+            s_SkipNextReward = s_ClickNextAd = false;
+            Requests.Clear();
         }
     }
 
@@ -64,9 +88,10 @@ namespace GoogleMobileAds.Api
         public bool IsLoaded() { return m_Loaded; }
         public string MediationAdapterClassName() { return AdapterClassName; }
 
-        protected void Load(string adUnitId)
+        protected void Load(string adUnitId, AdRequest request)
         {
             m_Loaded = false;
+            MobileAds.Requests.Add((adUnitId, request));
             AdCallbackRunner.Later(() =>
             {
                 string error = MobileAds.s_NextLoadError;
@@ -85,6 +110,7 @@ namespace GoogleMobileAds.Api
             m_Loaded = false;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             WhileShowing();
+            if (MobileAds.s_ClickNextAd) { MobileAds.s_ClickNextAd = false; OnAdLeavingApplication?.Invoke(this, EventArgs.Empty); }
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
@@ -95,7 +121,7 @@ namespace GoogleMobileAds.Api
     {
         readonly string m_AdUnitId;
         public InterstitialAd(string adUnitId) { m_AdUnitId = adUnitId; }
-        public void LoadAd(AdRequest request) { Load(m_AdUnitId); }
+        public void LoadAd(AdRequest request) { Load(m_AdUnitId, request); }
     }
 
     public class RewardBasedVideoAd : FullScreenAd
@@ -106,11 +132,12 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
 
-        public void LoadAd(AdRequest request, string adUnitId) { Load(adUnitId); }
+        public void LoadAd(AdRequest request, string adUnitId) { Load(adUnitId, request); }
 
         protected override void WhileShowing()
         {
             OnAdStarted?.Invoke(this, EventArgs.Empty);
+            if (MobileAds.s_SkipNextReward) { MobileAds.s_SkipNextReward = false; return; }
             // Google's sample rewarded test ad pays 10 coins.
             OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 10 });
         }

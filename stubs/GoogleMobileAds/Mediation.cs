@@ -16,6 +16,7 @@ namespace GoogleMobileAds.Api.Mediation.AppLovin
     {
         public static bool Initialized;
         public static void Initialize() { Initialized = true; Debug.Log("[AppLovin] Initialize"); }
+        static void HostReset() { Initialized = false; }
     }
 }
 

@@ -221,6 +221,27 @@ namespace UnityEngine
                 return null;
             }
         }
+
+        // Renders one frame by hand: the camera's enabled image effects each get OnRenderImage(source, destination)
+        // in order, the last one writing to targetTexture (null: the screen).
+        public void Render()
+        {
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            var effects = new List<(MonoBehaviour mb, System.Reflection.MethodInfo m)>();
+            foreach (var mb in GetComponents<MonoBehaviour>())
+            {
+                var m = mb.GetType().GetMethod("OnRenderImage", flags, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+                if (m != null && mb.isActiveAndEnabled) effects.Add((mb, m));
+            }
+            var source = new RenderTexture(1, 1, 24);
+            for (int i = 0; i < effects.Count; i++)
+            {
+                var destination = i == effects.Count - 1 ? targetTexture : new RenderTexture(1, 1, 24);
+                try { effects[i].m.Invoke(effects[i].mb, new object[] { source, destination }); }
+                catch (System.Reflection.TargetInvocationException e) { EngineHost.Exceptions.Add(e.InnerException); Debug.LogException(e.InnerException); }
+                source = destination;
+            }
+        }
     }
 
     public class ParticleSystem : Component
