@@ -782,11 +782,6 @@ public class Weapon : MonoBehaviour
                                 fireEmptyAudio.pitch = 1f;
                                 fireEmptyAudio.clip = noammoSnd;
                                 fireEmptyAudio.PlayOneShot(fireEmptyAudio.clip, 1f / fireEmptyAudio.volume);
-
-                                if (burstAndAuto && !burstFire)
-                                {
-                                    burstFire = true;
-                                }
                             }
                             else if (fireModeSelectable && !semiAuto)
                             {
@@ -797,10 +792,11 @@ public class Weapon : MonoBehaviour
                                 else if (burstFire)
                                 {
                                     burstFire = false;
+                                    semiAuto = true;
                                 }
                                 else
                                 {
-                                    semiAuto = true;
+                                    burstFire = true;
                                 }
 
                                 fireModeReset = false;

@@ -191,7 +191,7 @@ public class WeaponTests : EngineTest
 
     [Theory]
     [InlineData(false, "auto:10 semi:1")]
-    [InlineData(true, "burst:3 auto:10 semi:1")]
+    [InlineData(true, "auto:10 burst:3 semi:1")]
     public void TheFireModeButtonStepsThroughTheModesAndEachFiresItsShotsPerPress(bool burstAndAuto, string steps)
     {
         Level();
