@@ -54,12 +54,14 @@ namespace GooglePlayGames
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (m_Authenticated)
+            // A score for no leaderboard is refused, as the service answers an unknown id.
+            bool accepted = m_Authenticated && !string.IsNullOrEmpty(board);
+            if (accepted)
             {
                 long best;
                 if (!BestScores.TryGetValue(board, out best) || score > best) BestScores[board] = score;
             }
-            callback?.Invoke(m_Authenticated);
+            callback?.Invoke(accepted);
         }
 
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
