@@ -76,13 +76,9 @@ public class BaseCharacterController : MonoBehaviour
     }
 
     /// <summary>
-    /// Turns the character to face desiredOrientation at once.
+    /// Subclasses turn the character toward desiredOrientation here.
     /// </summary>
     protected virtual void UpdateOrientationCasual()
     {
-        if (desiredOrientation != Vector3.zero)
-        {
-            transform.forward = desiredOrientation;
-        }
     }
 }

@@ -9,7 +9,6 @@ public class ExplosiveObject : MonoBehaviour
     public float hitPoints = 30f;
     public float radius = 6f;
     public float explosionDamage = 200f;
-    public GameObject explosionObj;
 
     private bool m_Exploded;
 
@@ -24,23 +23,18 @@ public class ExplosiveObject : MonoBehaviour
         if (hitPoints <= 0f)
         {
             m_Exploded = true;
-            Explode(transform.position, radius, explosionDamage, explosionObj);
+            Explode(transform.position, radius, explosionDamage);
             Destroy(gameObject);
         }
     }
 
     /// <summary>
-    /// Shows the effect, then damages every Stats, CharacterDamage and explosive within radius,
+    /// Damages every Stats, CharacterDamage and explosive within radius,
     /// by damage at the centre falling to nothing at the edge; explosives caught in it chain.
     /// Example: radius 6, damage 200, 3 away takes 100.
     /// </summary>
-    public static void Explode(Vector3 position, float radius, float damage, GameObject effect)
+    public static void Explode(Vector3 position, float radius, float damage)
     {
-        if (effect)
-        {
-            Destroy(Instantiate(effect, position, Quaternion.identity), 3f);
-        }
-
         Hit<Stats>(position, radius, damage, (target, amount, direction) => target.Damage(amount, direction, position));
         Hit<CharacterDamage>(position, radius, damage, (target, amount, direction) => target.ApplyDamage(amount, direction, position));
         Hit<ExplosiveObject>(position, radius, damage, (target, amount, direction) => target.Damage(amount));

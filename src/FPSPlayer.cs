@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player's health and armor, and the hub other scripts reach the player's parts through.
-/// A part left unset is found on first use under the player, else anywhere in the scene.
+/// Each part is found on first use under the player, else anywhere in the scene.
 /// </summary>
 public class FPSPlayer : MonoBehaviour
 {
@@ -29,12 +29,12 @@ public class FPSPlayer : MonoBehaviour
     private Vector3 m_StartPosition;
     private float m_InvincibleUntil;
 
-    public FPSRigidBodyWalker FPSWalkerComponent { get { return Find(ref m_Walker); } set { m_Walker = value; } }
-    public Ironsights IronsightsComponent { get { return Find(ref m_Ironsights); } set { m_Ironsights = value; } }
-    public PlayerWeapons weaponManager { get { return Find(ref m_Weapons); } set { m_Weapons = value; } }
-    public InputControl InputComponent { get { return Find(ref m_Input); } set { m_Input = value; } }
-    public SmoothMouseLook MouseLookComponent { get { return Find(ref m_MouseLook); } set { m_MouseLook = value; } }
-    public WeaponEffects WeaponEffectsComponent { get { return Find(ref m_WeaponEffects); } set { m_WeaponEffects = value; } }
+    public FPSRigidBodyWalker FPSWalkerComponent { get { return Find(ref m_Walker); } }
+    public Ironsights IronsightsComponent { get { return Find(ref m_Ironsights); } }
+    public PlayerWeapons weaponManager { get { return Find(ref m_Weapons); } }
+    public InputControl InputComponent { get { return Find(ref m_Input); } }
+    public SmoothMouseLook MouseLookComponent { get { return Find(ref m_MouseLook); } }
+    public WeaponEffects WeaponEffectsComponent { get { return Find(ref m_WeaponEffects); } }
 
     T Find<T>(ref T part) where T : Component
     {

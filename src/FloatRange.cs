@@ -14,9 +14,4 @@ public struct FloatRange
         this.min = min;
         this.max = max;
     }
-
-    public override string ToString()
-    {
-        return string.Format("[{0}, {1}]", min, max);
-    }
 }

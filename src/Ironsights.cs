@@ -14,8 +14,8 @@ public class Ironsights : MonoBehaviour
     private Vector3 m_WeaponsPosition;
 
     /// <summary>
-    /// The mouse look used while aiming; its recoil climbs with the normal one's. Left unset, it
-    /// is the first SmoothMouseLook under this object, else in the scene.
+    /// The mouse look used while aiming; its recoil climbs with the normal one's. It is the first
+    /// SmoothMouseLook under this object, else in the scene.
     /// </summary>
     public SmoothMouseLook AimingSmoothMouseLookComponent
     {
@@ -33,7 +33,6 @@ public class Ironsights : MonoBehaviour
 
             return m_AimingMouseLook;
         }
-        set { m_AimingMouseLook = value; }
     }
 
     void Start()

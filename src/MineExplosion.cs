@@ -1,13 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// A mine: a shot or the player stepping into its trigger sets it off once.
+/// A mine: a shot sets it off once.
 /// </summary>
 public class MineExplosion : MonoBehaviour
 {
     public float radius = 5f;
     public float explosionDamage = 150f;
-    public GameObject explosionObj;
 
     private bool m_Exploded;
 
@@ -19,15 +18,7 @@ public class MineExplosion : MonoBehaviour
         }
 
         m_Exploded = true;
-        ExplosiveObject.Explode(transform.position, radius, explosionDamage, explosionObj);
+        ExplosiveObject.Explode(transform.position, radius, explosionDamage);
         Destroy(gameObject);
-    }
-
-    void OnTriggerEnter(Collider other)
-    {
-        if (other.CompareTag("Player"))
-        {
-            ApplyDamage(0f);
-        }
     }
 }

@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class PlayerWeapons : MonoBehaviour
 {
-    // Left empty, it is filled with the Weapons under this object, inactive ones too.
-    public Weapon[] weaponOrder;
+    // Filled on first use with the Weapons under this object, inactive ones too.
+    private Weapon[] weaponOrder;
 
     // Tint of the muzzle flash under water.
     public Color waterMuzzleFlashColor = new Color(0.5f, 0.7f, 1f, 1f);

@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class WeaponAttachmentManager : MonoBehaviour
 {
-    // Left empty, it is filled with the WeaponAttachments under this object, inactive ones too.
-    public WeaponAttachment[] attachments;
+    // Filled by Initialize with the WeaponAttachments under this object, inactive ones too.
+    private WeaponAttachment[] attachments;
 
     private WeaponID m_WeaponID;
 
@@ -19,11 +19,7 @@ public class WeaponAttachmentManager : MonoBehaviour
 
     public void Initialize()
     {
-        if (attachments == null || attachments.Length == 0)
-        {
-            attachments = GetComponentsInChildren<WeaponAttachment>(true);
-        }
-
+        attachments = GetComponentsInChildren<WeaponAttachment>(true);
         foreach (WeaponAttachment attachment in attachments)
         {
             attachment.gameObject.SetActive(PlayerPrefs.GetInt(m_WeaponID + "_" + attachment.upgrade) == 1);

@@ -6,13 +6,12 @@ using UnityEngine;
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum LeaderboardTimeSpan { Daily = 1, Weekly = 2, AllTime = 3 }
-    public enum LeaderboardStart { TopScores = 1, PlayerCentered = 2 }
-    public enum LeaderboardCollection { Public = 1, Social = 2 }
+    public enum LeaderboardTimeSpan { AllTime = 3 }
+    public enum LeaderboardStart { TopScores = 1 }
+    public enum LeaderboardCollection { Public = 1 }
 
     public class LeaderboardScoreData
     {
-        public string Id;
         public bool Valid;
         public PlayGamesScore[] Scores = new PlayGamesScore[0];
     }
@@ -22,14 +21,12 @@ namespace GooglePlayGames
 {
     public class PlayGamesScore
     {
-        public string userID;
         public long value;
         public int rank;
     }
 
     public class PlayGamesPlatform
     {
-        public const string LocalUserId = "local-player";
         public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
 
         /// <summary>Host only (not the service's API): whether sign-in succeeds.</summary>
@@ -67,10 +64,10 @@ namespace GooglePlayGames
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
-            var data = new LeaderboardScoreData { Id = leaderboardId, Valid = m_Authenticated };
+            var data = new LeaderboardScoreData { Valid = m_Authenticated };
             long best;
             if (m_Authenticated && rowCount > 0 && leaderboardId != null && BestScores.TryGetValue(leaderboardId, out best))
-                data.Scores = new[] { new PlayGamesScore { userID = LocalUserId, value = best, rank = 1 } };
+                data.Scores = new[] { new PlayGamesScore { value = best, rank = 1 } };
             callback(data);
         }
 

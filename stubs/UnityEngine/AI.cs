@@ -3,16 +3,7 @@ namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f;
-        public float stoppingDistance;
-        public bool isStopped;
-        public Vector3 destination;
-
-        public bool isOnNavMesh { get { return isActiveAndEnabled; } }
-        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
-
         // Puts the agent at newPosition at once.
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; destination = newPosition; return true; }
-        public bool SetDestination(Vector3 target) { destination = target; return true; }
+        public bool Warp(Vector3 newPosition) { transform.position = newPosition; return true; }
     }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+    public enum AnalyticsResult { Ok }
 
     public static class Analytics
     {
@@ -13,7 +13,6 @@ namespace UnityEngine.Analytics
 
         static void HostReset() { Events.Clear(); }
 
-        public static AnalyticsResult CustomEvent(string customEventName) { return CustomEvent(customEventName, null); }
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             var copy = eventData == null ? new Dictionary<string, object>() : new Dictionary<string, object>(eventData);

@@ -9,41 +9,34 @@ namespace UnityEngine
         public float length;
     }
 
-    // A source plays until Stop, or for a clip with a length, until that much game time has passed (looping: until Stop).
+    // A source plays, for a clip with a length, until that much game time has passed (without one: for good).
     public class AudioSource : Behaviour
     {
         public struct PlayedClip
         {
             public AudioClip clip;
-            public Vector3 position;
-            public float volume;
         }
 
         // Every AudioSource.PlayClipAtPoint (stand-in only).
         public static readonly List<PlayedClip> playedAtPoint = new List<PlayedClip>();
         static void HostReset() { playedAtPoint.Clear(); }
 
-        bool m_Playing, m_Paused;
+        bool m_Playing;
         float m_StartTime;
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
-        public float spatialBlend;
-        // Stand-in only: how many Play, PlayDelayed and PlayOneShot calls, the last clip played and its volume scale.
+        // Stand-in only: how many Play, PlayDelayed and PlayOneShot calls, and the last clip played.
         public int playCount;
         public int oneShotCount;
         public AudioClip lastPlayed;
-        public float lastVolumeScale;
 
         public bool isPlaying
         {
             get
             {
-                if (!m_Playing || m_Paused) return false;
-                if (loop || !clip || clip.length <= 0f || pitch == 0f) return true;
+                if (!m_Playing) return false;
+                if (!clip || clip.length <= 0f || pitch == 0f) return true;
                 return Time.time < m_StartTime + clip.length / Math.Abs(pitch);
             }
         }
@@ -51,23 +44,20 @@ namespace UnityEngine
         public void Play() { PlayDelayed(0f); }
         public void PlayDelayed(float delay)
         {
-            m_Playing = true; m_Paused = false;
+            m_Playing = true;
             m_StartTime = Time.time + Math.Max(0f, delay);
-            playCount++; lastPlayed = clip; lastVolumeScale = 1f;
+            playCount++; lastPlayed = clip;
         }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
-            playCount++; oneShotCount++; lastPlayed = clip; lastVolumeScale = volumeScale;
+            playCount++; oneShotCount++; lastPlayed = clip;
         }
-        public void Stop() { m_Playing = false; m_Paused = false; }
-        public void Pause() { if (m_Playing) m_Paused = true; }
-        public void UnPause() { m_Paused = false; }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
         {
-            playedAtPoint.Add(new PlayedClip { clip = clip, position = position, volume = volume });
+            playedAtPoint.Add(new PlayedClip { clip = clip });
         }
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
         internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
@@ -50,7 +49,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName, m_Frame = Time.frameCount };
+            var c = new Coroutine { m_Owner = owner, m_MethodName = methodName, m_Frame = Time.frameCount };
             c.m_Stack.Push(routine);
             s_Running.Add(c);
             Run(c);

@@ -1,16 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine.Input, UnityEngine.KeyCode): keys, buttons, axes and mouse the host sets (Set* are stand-in only); Down/Up hold for the frame after a change.
+// Stand-in for the Unity engine (UnityEngine.Input, UnityEngine.KeyCode): keys, buttons, axes and mouse the host sets (Set* are stand-in only); Down holds for the frame after a change.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
-        Mouse0 = 323, Mouse1, Mouse2
+        Escape = 27, F = 102, U = 117
     }
 
     public static class Input
@@ -29,19 +24,13 @@ namespace UnityEngine
 
         static bool Held(string id) { return s_Frame.Contains(id); }
         static bool Down(string id) { return s_Frame.Contains(id) && !s_Before.Contains(id); }
-        static bool Up(string id) { return !s_Frame.Contains(id) && s_Before.Contains(id); }
 
-        public static bool GetKey(KeyCode key) { return Held("key:" + key); }
         public static bool GetKeyDown(KeyCode key) { return Down("key:" + key); }
-        public static bool GetKeyUp(KeyCode key) { return Up("key:" + key); }
         public static bool GetButton(string buttonName) { return Held("button:" + buttonName); }
         public static bool GetButtonDown(string buttonName) { return Down("button:" + buttonName); }
-        public static bool GetButtonUp(string buttonName) { return Up("button:" + buttonName); }
         public static bool GetMouseButton(int button) { return Held("mouse:" + button); }
         public static bool GetMouseButtonDown(int button) { return Down("mouse:" + button); }
-        public static bool GetMouseButtonUp(int button) { return Up("mouse:" + button); }
         public static float GetAxisRaw(string axisName) { return s_Axes.TryGetValue(axisName, out var v) ? v : 0f; }
-        public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 
         internal static void BeginFrame() { s_Before.Clear(); s_Before.UnionWith(s_Frame); s_Frame.Clear(); s_Frame.UnionWith(s_Held); }
         internal static void Clear() { s_Held.Clear(); s_Before.Clear(); s_Frame.Clear(); s_Axes.Clear(); mousePosition = Vector3.zero; }

@@ -14,7 +14,6 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, methodName);
         }
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.m_MethodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.m_Root == routine); }
         public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
         public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 

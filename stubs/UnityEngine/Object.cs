@@ -49,15 +49,12 @@ namespace UnityEngine
         public static Object Instantiate(Object original) { return EngineHost.Clone(original, null, null, null); }
         public static Object Instantiate(Object original, Transform parent) { return EngineHost.Clone(original, parent, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineHost.Clone(original, null, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return EngineHost.Clone(original, parent, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return EngineHost.FindAll(type, false).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return EngineHost.FindAll(typeof(T), false).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type) { return EngineHost.FindAll(type, false).ToArray(); }
     }
 }

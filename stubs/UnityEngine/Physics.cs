@@ -3,9 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
-    // Forces are kept as a change of velocity: Impulse and VelocityChange at once, Force and Acceleration over one fixed step.
+    // Forces are kept as a change of velocity: Impulse at once, Force and Acceleration over one fixed step.
     public class Rigidbody : Component
     {
         public float mass = 1f;
@@ -14,10 +14,6 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
         public Vector3 velocity;
-        public Vector3 angularVelocity;
-
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -31,7 +27,6 @@ namespace UnityEngine
                 default: velocity += force; break;
             }
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
         // The push goes to the body as a whole; no torque is kept.
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(force, mode); }
@@ -40,7 +35,6 @@ namespace UnityEngine
     public class ConstantForce : Behaviour
     {
         public Vector3 force;
-        public Vector3 relativeForce;
     }
 
     public class Collider : Component
@@ -56,21 +50,16 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1f, 1f, 1f);
     }
 
     public class CapsuleCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1;
     }
 
     public class MeshCollider : Collider
     {
-        public Mesh sharedMesh;
         public bool convex;
     }
 
@@ -78,7 +67,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public float distance;
         public Collider collider;
 
         public Transform transform { get { return collider ? collider.transform : null; } }
@@ -90,13 +78,10 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public Collider thisCollider;
-        public Collider otherCollider;
-        public float separation;
 
-        public ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider = null, Collider otherCollider = null)
+        public ContactPoint(Vector3 point, Vector3 normal)
         {
-            this.point = point; this.normal = normal; this.thisCollider = thisCollider; this.otherCollider = otherCollider; separation = 0f;
+            this.point = point; this.normal = normal;
         }
     }
 
@@ -104,22 +89,15 @@ namespace UnityEngine
     {
         public Collider collider;
         public ContactPoint[] contacts = new ContactPoint[0];
-        public Vector3 relativeVelocity;
-        public Vector3 impulse;
 
-        public Collision() { }
-        public Collision(Collider collider, ContactPoint[] contacts = null, Vector3 relativeVelocity = default(Vector3))
+        public Collision(Collider collider, ContactPoint[] contacts = null)
         {
             this.collider = collider;
             this.contacts = contacts ?? new ContactPoint[0];
-            this.relativeVelocity = relativeVelocity;
         }
 
         public GameObject gameObject { get { return collider ? collider.gameObject : null; } }
         public Transform transform { get { return collider ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
-        public int contactCount { get { return contacts.Length; } }
-        public ContactPoint GetContact(int index) { return contacts[index]; }
     }
 
     // Queries see the enabled BoxColliders of objects active in the hierarchy whose layer is in the mask.
@@ -127,15 +105,9 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~(1 << IgnoreRaycastLayer);
-        public const int AllLayers = -1;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         static void HostReset() { gravity = new Vector3(0f, -9.81f, 0f); }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Cast(origin, 0f, direction, out hit, maxDistance, layerMask);
-        }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(origin, 0f, direction, out hitInfo, maxDistance, layerMask);
@@ -160,7 +132,7 @@ namespace UnityEngine
                 if (HitBox(box, origin, dir, radius, out t, out normal) && t <= best)
                 {
                     best = t; found = true;
-                    hitInfo = new RaycastHit { point = origin + dir * t - normal * radius, normal = normal, distance = t, collider = box };
+                    hitInfo = new RaycastHit { point = origin + dir * t - normal * radius, normal = normal, collider = box };
                 }
             }
             return found;
@@ -181,7 +153,7 @@ namespace UnityEngine
                 Vector3 unit = Vector3.zero; unit[i] = 1f;
                 float scale = (tr.TransformPoint(unit) - zero).magnitude;
                 float half = Math.Abs(box.size[i]) * 0.5f + (scale > 0f ? radius / scale : 0f);
-                float lo = box.center[i] - half, hi = box.center[i] + half;
+                float lo = -half, hi = half;
                 if (Math.Abs(d[i]) < 1e-9f)
                 {
                     if (o[i] < lo || o[i] > hi) return false;

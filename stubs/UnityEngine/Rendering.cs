@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Shader : Object
     {
         static readonly Dictionary<string, Shader> s_Found = new Dictionary<string, Shader>();
-        public bool isSupported { get { return true; } }
         static void HostReset() { s_Found.Clear(); }
         public static Shader Find(string name)
         {
@@ -31,17 +30,11 @@ namespace UnityEngine
         }
 
         T Get<T>(string key, T fallback) { object v; return m_Values.TryGetValue(key, out v) && v is T ? (T)v : fallback; }
-        public bool HasProperty(string name) { return m_Values.ContainsKey(name); }
         public void SetInt(string name, int value) { m_Values[name] = (float)value; }
         public int GetInt(string name) { return (int)Get(name, 0f); }
-        public void SetFloat(string name, float value) { m_Values[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
         public void SetColor(string name, Color value) { m_Values[name] = value; }
         public Color GetColor(string name) { return Get(name, default(Color)); }
-        public void SetTexture(string name, Texture value) { m_Values[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public Color color { get { return Get("_Color", Color.white); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
     }
 
     public class Mesh : Object
@@ -57,7 +50,7 @@ namespace UnityEngine
     {
         Mesh m_Mesh;
         int m_OwnedBy; // the instance id whose own copy m_Mesh is (a clone has another id, so it copies again)
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; m_OwnedBy = 0; } }
+        public Mesh sharedMesh { set { m_Mesh = value; m_OwnedBy = 0; } }
         public Mesh mesh
         {
             get
@@ -77,11 +70,9 @@ namespace UnityEngine
         public bool enabled = true;
         public bool receiveShadows = true;
         public bool useLightProbes = true;
-        public int sortingOrder;
 
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_OwnedBy = 0; } }
-        public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { sharedMaterials = new[] { value }; } }
+        public Material[] sharedMaterials { set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_OwnedBy = 0; } }
+        public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } }
         public Material[] materials
         {
             get
@@ -117,12 +108,6 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time = 5f;
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public bool emitting = true;
-        public int clearCount;
-        public void Clear() { clearCount++; }
     }
 
     public class Texture : Object
@@ -153,13 +138,11 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public int depth;
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture;
     }
 
     public class GUITexture : Behaviour
@@ -182,7 +165,6 @@ namespace UnityEngine
         public static int blitCount;
         static void HostReset() { lastBlit = default(BlitCall); blitCount = 0; }
 
-        public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null); }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1)
         {
             lastBlit = new BlitCall { source = source, dest = dest, material = mat };
@@ -190,25 +172,13 @@ namespace UnityEngine
         }
     }
 
-    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-
     public class Light : Behaviour
     {
-        public LightType type = LightType.Point;
         public float intensity = 1f;
-        public Color color = Color.white;
-        public float range = 10f;
-        public float spotAngle = 30f;
     }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public int cullingMask = -1;
-        public float depth;
-        public bool orthographic;
         public RenderTexture targetTexture;
 
         // The first enabled camera on an active object tagged "MainCamera".
@@ -246,33 +216,20 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool m_Playing, m_Paused;
         public int playCount;
-        public int emitCount;
 
-        public bool isPlaying { get { return m_Playing; } }
-        public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing && !m_Paused; } }
-        public void Play(bool withChildren = true) { m_Playing = true; m_Paused = false; playCount++; }
-        public void Stop(bool withChildren = true) { m_Playing = false; m_Paused = false; }
-        public void Pause(bool withChildren = true) { if (m_Playing) { m_Playing = false; m_Paused = true; } }
-        public void Clear(bool withChildren = true) { }
-        public void Emit(int count) { emitCount += count; }
+        public void Play(bool withChildren = true) { playCount++; }
+        public void Stop(bool withChildren = true) { }
     }
 
     // The legacy particle emitter: Emit calls are counted.
     public class ParticleEmitter : Component
     {
-        public bool enabled = true;
-        public bool emit = true;
         public float minEmission = 50f;
         public float maxEmission = 50f;
         public int emitCount;
-        public int particleCount { get { return emitCount; } }
 
         public void Emit() { emitCount += (int)Math.Round((minEmission + maxEmission) / 2f); }
-        public void Emit(int count) { emitCount += count; }
-        public void ClearParticles() { emitCount = 0; }
     }
 
     // Draw calls are recorded in Gizmos.calls (stand-in only).
@@ -282,7 +239,6 @@ namespace UnityEngine
         {
             public string kind;
             public Vector3 a;
-            public Vector3 b;
             public float radius;
             public Color color;
         }
@@ -291,12 +247,7 @@ namespace UnityEngine
         public static Color color = Color.white;
         static void HostReset() { calls.Clear(); color = Color.white; }
 
-        static void Add(string kind, Vector3 a, Vector3 b, float radius) { calls.Add(new Call { kind = kind, a = a, b = b, radius = radius, color = color }); }
-        public static void DrawLine(Vector3 from, Vector3 to) { Add("Line", from, to, 0f); }
-        public static void DrawRay(Vector3 from, Vector3 direction) { Add("Ray", from, from + direction, 0f); }
-        public static void DrawSphere(Vector3 center, float radius) { Add("Sphere", center, center, radius); }
-        public static void DrawWireSphere(Vector3 center, float radius) { Add("WireSphere", center, center, radius); }
-        public static void DrawCube(Vector3 center, Vector3 size) { Add("Cube", center, size, 0f); }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { Add("WireCube", center, size, 0f); }
+        static void Add(string kind, Vector3 a, float radius) { calls.Add(new Call { kind = kind, a = a, radius = radius, color = color }); }
+        public static void DrawWireSphere(Vector3 center, float radius) { Add("WireSphere", center, radius); }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
         internal SceneManagement.LoadSceneMode m_Mode;
         internal int m_Frame;
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
 }
@@ -30,11 +28,8 @@ namespace UnityEngine.SceneManagement
         public string name { get { return Data?.name; } }
         public int buildIndex { get { return Data?.buildIndex ?? -1; } }
         public bool isLoaded { get { return Data != null; } }
-        public bool IsValid() { return Data != null; }
         public override bool Equals(object other) { return other is Scene s && s.m_Handle == m_Handle; }
         public override int GetHashCode() { return m_Handle; }
-        public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
-        public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
     }
 
     public static class SceneManager
@@ -106,17 +101,14 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        // Async loads finish on a later frame than the one that asked, once activation is allowed.
+        // Async loads finish on a later frame than the one that asked.
         internal static void RunAsyncLoads()
         {
             foreach (var op in s_Async.ToList())
             {
                 if (op.m_Frame >= Time.frameCount) continue;
-                op.progress = 0.9f;
-                if (!op.allowSceneActivation) continue;
                 s_Async.Remove(op);
                 Load(op.m_Index, op.m_Mode);
-                op.progress = 1f;
                 op.isDone = true;
             }
         }

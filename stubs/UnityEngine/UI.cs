@@ -7,29 +7,21 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public Material material;
-        public bool raycastTarget = true;
     }
 
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public bool supportRichText = true;
     }
 
     public class Image : Graphic
     {
-        float m_FillAmount = 1f;
         public Sprite sprite;
-        public bool preserveAspect;
-        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Math.Min(1f, Math.Max(0f, value)); } }
     }
 
     public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
-        public bool IsInteractable() { return interactable; }
     }
 
     public class Button : Selectable
@@ -41,32 +33,22 @@ namespace UnityEngine.UI
         public void Click() { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
     }
 
-    // value stays within [minValue, maxValue] (rounded when wholeNumbers); a change raises onValueChanged.
+    // value stays within [0, maxValue]; a change raises onValueChanged.
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
-        float m_Min, m_Max = 1f, m_Value;
-        bool m_WholeNumbers;
+        float m_Max = 1f, m_Value;
         public SliderEvent onValueChanged = new SliderEvent();
 
-        public float minValue { get { return m_Min; } set { m_Min = value; Set(m_Value, true); } }
-        public float maxValue { get { return m_Max; } set { m_Max = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, true); } }
-        public float value { get { return m_Value; } set { Set(value, true); } }
-        public float normalizedValue
-        {
-            get { return m_Max == m_Min ? 0f : (m_Value - m_Min) / (m_Max - m_Min); }
-            set { this.value = m_Min + (m_Max - m_Min) * value; }
-        }
-        public void SetValueWithoutNotify(float input) { Set(input, false); }
+        public float maxValue { set { m_Max = value; Set(m_Value); } }
+        public float value { get { return m_Value; } set { Set(value); } }
 
-        void Set(float input, bool notify)
+        void Set(float input)
         {
-            float v = Math.Min(Math.Max(input, Math.Min(m_Min, m_Max)), Math.Max(m_Min, m_Max));
-            if (m_WholeNumbers) v = (float)Math.Round(v);
+            float v = Math.Min(Math.Max(input, Math.Min(0f, m_Max)), Math.Max(0f, m_Max));
             if (v == m_Value) return;
             m_Value = v;
-            if (notify) onValueChanged.Invoke(v);
+            onValueChanged.Invoke(v);
         }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
         public byte[] data
         {
             get { return Encoding.UTF8.GetBytes(string.Join("&", m_Fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); }
@@ -25,11 +24,9 @@ namespace UnityEngine
         volatile bool m_Done;
         string m_Error, m_Text = "";
 
-        public WWW(string url) : this(url, (byte[])null) { }
         public WWW(string url, WWWForm form) : this(url, form.data) { }
         public WWW(string url, byte[] postData)
         {
-            this.url = url;
             Task.Run(async () =>
             {
                 try
@@ -50,8 +47,6 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; }
-        public bool isDone { get { return m_Done; } }
         public string error { get { return m_Done ? m_Error : null; } }
         public string text { get { return m_Done ? m_Text : ""; } }
         public override bool keepWaiting { get { return !m_Done; } }
