@@ -31,6 +31,8 @@ public class AdsAnalyticsTests : EngineTest
         Assert.All(MobileAds.Requests, r => Assert.Equal(new[] { "game" }, r.request.Keywords));
         Assert.All(MobileAds.Requests[0].request.MediationExtras, e => Assert.IsType<VungleRewardedVideoMediationExtras>(e));
         Assert.All(MobileAds.Requests[1].request.MediationExtras, e => Assert.IsType<VungleInterstitialMediationExtras>(e));
+        Assert.All(MobileAds.Requests, r => Assert.NotEmpty(r.request.MediationExtras));
+        Assert.Equal(AdMobMediationSource.RequestPending, AdMobAdNetwork.RewardedVideoSource());
 
         EngineHost.Step();
 
@@ -214,6 +216,11 @@ public class AdsAnalyticsTests : EngineTest
         Assert.False(fallback.activeSelf);
         Assert.Equal(7, BalanceCentral.instance.GetInvulnerabilityDuration());
         Assert.Equal(7, Object.FindObjectOfType<SaveLifeScript>().invulnerabilityShieldDuration);
+        // Level 2's measurements record its start.
+        EngineHost.AddScene("Level2", () => new GameObject("ABTest").AddComponent<ABTest_Level1Measurements>());
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Level2");
+        EngineHost.Step();
+        Assert.Equal("missions_level2Started", DDNA.Instance.RecordedEvents.Last().Name);
         AssertNoScriptErrors();
     }
 
@@ -237,6 +244,7 @@ public class AdsAnalyticsTests : EngineTest
             new[] { completed["missionName"], completed["missions_levelFinishedTimestamp"], completed["ads_numberOfAds"] });
         Assert.Equal("Save me button", DDNA.Instance.RecordedEvents[2].Parameters["ads_adSubSection"]);
         Assert.Equal(2, DDNA.Instance.RecordedEvents[5].Parameters["missions_waveNumber"]);
+        Assert.Equal("Level1", DDNA.Instance.RecordedEvents[0].Parameters["missionName"]);
         AssertNoScriptErrors();
     }
 

@@ -69,6 +69,7 @@ public class PlayerHudTests : EngineTest
             go.AddComponent<Footsteps>().dinoSteps = new[] { new AudioClip() };
             go.GetComponent<FPSPlayer>().helmetArmor = Off("HelmetArmor", go);
             go.GetComponent<FPSPlayer>().helmetSuit = Off("HelmetSuit", go);
+            GameObject.Find("ArmorUIBar").SetActive(false);
         });
         FPSPlayer p = Object.FindObjectOfType<FPSPlayer>();
         FPSRigidBodyWalker walker = p.FPSWalkerComponent;
@@ -79,7 +80,8 @@ public class PlayerHudTests : EngineTest
         armor.pickupSound = new AudioClip(); armor.fullSound = new AudioClip();
         EngineHost.Step();
         Touch(armor, p);
-        Assert.Equal((true, armor.fullSound, 100f, false, 0f, 4f), ((bool)armor, AudioSource.playedAtPoint.Single().clip, p.hitPoints, p.isArmored, p.armorPoints, walker.walkSpeed));
+        // The bar, hidden at the start, shows even on a refused pickup, as Pickup_Armor says.
+        Assert.Equal((true, armor.fullSound, 100f, false, 0f, 4f, true), ((bool)armor, AudioSource.playedAtPoint.Single().clip, p.hitPoints, p.isArmored, p.armorPoints, walker.walkSpeed, Locator.Get<UIManager>().ArmorUIBar.activeSelf));
 
         p.hitPoints = 40f;
         Touch(armor, p);
