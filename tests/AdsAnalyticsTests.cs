@@ -300,7 +300,7 @@ public class AdsAnalyticsTests : EngineTest
     public void SetDataPostsTheFormAndASecondSendWithinTwoSecondsWaitsForTheUKey()
     {
         using HttpListener listener = Listen(out string url);
-        EngineHost.AddScene("Stats", () => SetSerialized(new GameObject("SendToGoogle").AddComponent<SendToGoogle>(), "BASE_URL", url));
+        EngineHost.AddScene("Stats", () => ComponentProxy.SetFieldValue(new GameObject("SendToGoogle").AddComponent<SendToGoogle>(), "BASE_URL", url));
         EngineHost.Boot();
 
         SendStats("a");
@@ -355,13 +355,6 @@ public class AdsAnalyticsTests : EngineTest
         Assert.Equal(new Dictionary<string, string> { { "action", "died at wave 3" } }, posted);
         Assert.Matches(@"^\?var=0\.\d+$", posting.Query);
         AssertNoScriptErrors();
-    }
-
-    // Sets a [SerializeField] private field, as the scene file would.
-    static T SetSerialized<T>(T component, string field, object value)
-    {
-        typeof(T).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(component, value);
-        return component;
     }
 
     static HttpListener Listen(out string url)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -14,11 +13,6 @@ public class CarouselControllerSceneTests : EngineTest
     WeaponWorldSpacePage page;
     UIWeapon[] weapons;
     Text weaponName;
-
-    static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
 
     void LoadCarousel(int selected)
     {
@@ -36,13 +30,13 @@ public class CarouselControllerSceneTests : EngineTest
                 model.AddComponent<MeshRenderer>().material = transparent;
                 weapons[i] = model.AddComponent<UIWeapon>();
             }
-            SetField(page, "selectedWeaponIndex", selected);
-            SetField(page, "scrollTime", 0.5f);
-            SetField(page, "spacing", Spacing);
-            SetField(page, "diffuse", diffuse);
-            SetField(page, "transparent", transparent);
-            SetField(page, "swipe", carousel.AddComponent<UISwipe>());
-            SetField(page, "weapon", weapons);
+            ComponentProxy.SetFieldValue(page, "selectedWeaponIndex", selected);
+            ComponentProxy.SetFieldValue(page, "scrollTime", 0.5f);
+            ComponentProxy.SetFieldValue(page, "spacing", Spacing);
+            ComponentProxy.SetFieldValue(page, "diffuse", diffuse);
+            ComponentProxy.SetFieldValue(page, "transparent", transparent);
+            ComponentProxy.SetFieldValue(page, "swipe", carousel.AddComponent<UISwipe>());
+            ComponentProxy.SetFieldValue(page, "weapon", weapons);
         });
         SceneManager.LoadScene("Upgrade");
         EngineHost.Step();

@@ -33,11 +33,6 @@ public class PlayerHudTests : EngineTest
 
     static bool On(Component c) { return c.gameObject.activeSelf; }
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
     // Fills every unset UI reference of a popup, as the editor's scene would.
     static T Popup<T>(GameObject go) where T : MonoBehaviour
     {
@@ -97,7 +92,7 @@ public class PlayerHudTests : EngineTest
         player.SendMessage("Die");
         Time.timeScale = 0f;
         SaveLifeScript save = new GameObject("SavePrompt").AddComponent<SaveLifeScript>();
-        Set(save, "saveText", text ?? new GameObject("SaveText").AddComponent<Text>());
+        ComponentProxy.SetFieldValue(save, "saveText", text ?? new GameObject("SaveText").AddComponent<Text>());
         return save;
     }
 
@@ -153,7 +148,7 @@ public class PlayerHudTests : EngineTest
     {
         PauseManager pause = Popup<PauseManager>(Off("Pause"));
         pause.m_OtherGames = new[] { "A", "B", "C" }.Select(n => new OtherGamesButtonObj { GameName = n, GameLink = "https://" + n, GameImage = new Sprite() }).ToArray();
-        Set(pause, "weaponReward", new UIWeaponReward { m_Sprites = new[] { reward, new Sprite() } });
+        ComponentProxy.SetFieldValue(pause, "weaponReward", new UIWeaponReward { m_Sprites = new[] { reward, new Sprite() } });
         return pause;
     }
 
@@ -222,10 +217,10 @@ public class PlayerHudTests : EngineTest
         settings.MyPauseCanvas = Off("PauseCanvas");
         settings.m_CameraMoveTouch = new GameObject("CameraTouch");
         object toggle = new SettingsManager.ToggleButton();
-        Set(toggle, "left", settings.m_SettingsText.gameObject.AddComponent<Image>());
-        Set(toggle, "right", settings.m_FpsText.gameObject.AddComponent<Image>());
-        Set(toggle, "onSprite", on); Set(toggle, "offSprite", off);
-        Set(settings, "toggleButton", toggle);
+        ComponentProxy.SetFieldValue(toggle, "left", settings.m_SettingsText.gameObject.AddComponent<Image>());
+        ComponentProxy.SetFieldValue(toggle, "right", settings.m_FpsText.gameObject.AddComponent<Image>());
+        ComponentProxy.SetFieldValue(toggle, "onSprite", on); ComponentProxy.SetFieldValue(toggle, "offSprite", off);
+        ComponentProxy.SetFieldValue(settings, "toggleButton", toggle);
         return settings;
     }
 
@@ -294,7 +289,7 @@ public class PlayerHudTests : EngineTest
         percent.GetComponent<SensitivityPercentage>().m_Slider = slider;
         GameObject daily = new GameObject("DailyReward", typeof(DailyRewardManager));
         PlayAnimation play = daily.AddComponent<PlayAnimation>();
-        Set(play, "timeToClose", 2f);
+        ComponentProxy.SetFieldValue(play, "timeToClose", 2f);
         Animator gift = new GameObject("Gift").AddComponent<Animator>(), box = new GameObject("Box").AddComponent<Animator>();
         EngineHost.Step();
 

@@ -17,7 +17,7 @@ public class ResultHordeRadarTests : EngineTest
 
     static void Set(object target, params (string field, object value)[] fields)
     {
-        foreach (var (field, value) in fields) target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        foreach (var (field, value) in fields) ComponentProxy.SetFieldValue(target, field, value);
     }
 
     static GameObject Child(string name, GameObject parent, params Type[] components)

@@ -1,15 +1,9 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 
 public class SmallBehaviourTests : EngineTest
 {
-    static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
-
     static void AssertVector(Vector3 expected, Vector3 actual)
     {
         Assert.True(Vector3.Distance(expected, actual) < 1e-3f, "expected " + expected + ", got " + actual);
@@ -43,8 +37,8 @@ public class SmallBehaviourTests : EngineTest
         PingPongScaler mirrored = new GameObject("Mirrored").AddComponent<PingPongScaler>();
         mirrored.transform.localScale = new Vector3(-1f, -1f, 1f);
         PingPongScaler custom = new GameObject("Custom").AddComponent<PingPongScaler>();
-        SetField(custom, "customMinSize", true);
-        SetField(custom, "customMin", 0.5f);
+        ComponentProxy.SetFieldValue(custom, "customMinSize", true);
+        ComponentProxy.SetFieldValue(custom, "customMin", 0.5f);
         PingPongScaler flat = new GameObject("Flat").AddComponent<PingPongScaler>();
         flat.bIs2DObject = true;
 

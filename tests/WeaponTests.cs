@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,11 +35,6 @@ public class WeaponTests : EngineTest
     }
 
     // Sets a serialized field as the editor would.
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
     [Fact]
     public void HoldingFireShootsOncePerIntervalAndKillsTheEnemy()
     {
@@ -296,12 +290,12 @@ public class WeaponTests : EngineTest
         PlayerPrefs.SetInt("None_Upgrade2", 1);
         PlayerPrefs.SetInt("None", 20);
         WeaponStats stats = ScriptableObject.CreateInstance<WeaponStats>();
-        Set(stats, "upgrade", new[] {
+        ComponentProxy.SetFieldValue(stats, "upgrade", new[] {
             Upgrade(ids[0], new Weapon.Values(5, 0.02f, 10f, 30f)),
             Upgrade(ids[1], new Weapon.Values(10, 0.01f, 20f, 90f)),
             Upgrade(ids[2], new Weapon.Values(100, 0.05f, 100f, 10f)) });
-        Set(gun, "stats", stats);
-        Set(gun, "attachmentManager", manager);
+        ComponentProxy.SetFieldValue(gun, "stats", stats);
+        ComponentProxy.SetFieldValue(gun, "attachmentManager", manager);
         EngineHost.Step();
 
         Assert.Equal(40, gun.damage);
@@ -333,11 +327,11 @@ public class WeaponTests : EngineTest
         gun.projectilePointOfOrigin = LevelScene.NewChild("Origin", gun.gameObject);
         gun.projectilePointOfOrigin.transform.localPosition = new Vector3(0f, 0f, 0.5f);
         WeaponTrajectory preview = gun.gameObject.AddComponent<WeaponTrajectory>();
-        Set(preview, "dotMesh", new GameObject("Dot"));
-        Set(preview, "crosshair", new GameObject("Marker"));
-        Set(preview, "isUsingDots", true);
-        Set(preview, "numberOfDots", 5);
-        Set(preview, "timeBetweenDummies", 0.5f);
+        ComponentProxy.SetFieldValue(preview, "dotMesh", new GameObject("Dot"));
+        ComponentProxy.SetFieldValue(preview, "crosshair", new GameObject("Marker"));
+        ComponentProxy.SetFieldValue(preview, "isUsingDots", true);
+        ComponentProxy.SetFieldValue(preview, "numberOfDots", 5);
+        ComponentProxy.SetFieldValue(preview, "timeBetweenDummies", 0.5f);
 
         EngineHost.Run(0.9f);
         Assert.Empty(Object.FindObjectsOfType<TrajectoryDot>());
