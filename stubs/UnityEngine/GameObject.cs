@@ -50,8 +50,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             if (type == typeof(Transform)) return m_Transform;
-            var c = (Component)Activator.CreateInstance(type, true);
-            Attach(c);
+            var c = AddSilently(type);
             EngineHost.Added(c);
             return c;
         }
