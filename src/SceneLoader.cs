@@ -12,4 +12,12 @@ public class SceneLoader : MonoBehaviour
         gameObject.SetActive(true);
         SceneManagement.LoadAsync(sceneName);
     }
+
+    // LoadLevelOnClick sends this: the scene after the active one in build order, loaded the same way.
+    public void LoadNextLevel()
+    {
+        Time.timeScale = 1f;
+        gameObject.SetActive(true);
+        SceneManagement.LoadAsync(SceneManagement.Index + 1);
+    }
 }

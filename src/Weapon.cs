@@ -1018,7 +1018,7 @@ public class Weapon : MonoBehaviour
                     if (Input.reloadPress && !Iron.reloading && ammo > 0 && bulletsLeft < bulletsPerClip && shootStartTime + fireRate < Time.time && !Input.fireHold)
                     {
                         canReload = true;
-                        StartCoroutine(Reload());
+                        StartCoroutine("Reload");
                     }
 
 

@@ -46,12 +46,14 @@ public class WeaponWorldSpacePage : MonoBehaviour
 
     /// <summary>
     /// Lays out the carousel first, so the upgrade screen receives the correct initial selection.
+    /// The screen then hears of each later selection too.
     /// </summary>
     private void Start()
     {
 		Set ();
         UIWeaponUpgradeScreen screen = Locator.Get<UIWeaponUpgradeScreen>();
         screen.UpdateSelectedWeapon(Selected);
+        onWeaponSelected += screen.UpdateSelectedWeapon;
 	}
 
     /// <summary>

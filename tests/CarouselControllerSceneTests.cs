@@ -87,6 +87,7 @@ public class CarouselControllerSceneTests : EngineTest
 
         AssertLayout(expected);
         Assert.Equal(new[] { weapons[expected] }, told);
+        Assert.Equal("W" + expected, weaponName.text);
         AssertNoScriptErrors();
     }
 
@@ -114,6 +115,7 @@ public class CarouselControllerSceneTests : EngineTest
         page.MoveLeft();
         AssertLayout(2);
         Assert.Equal(new[] { weapons[1], weapons[2], weapons[3], weapons[3], weapons[2] }, told);
+        Assert.Equal("W2", weaponName.text);
         AssertNoScriptErrors();
     }
     // ---- 2. character controller ----
@@ -220,12 +222,6 @@ public class CarouselControllerSceneTests : EngineTest
     }
     // ---- 3. scene helpers ----
 
-    public class NextLevelReceiver : MonoBehaviour
-    {
-        public int calls;
-        void LoadNextLevel() { calls++; }
-    }
-
     static void AddScenes(params string[] names)
     {
         foreach (string name in names)
@@ -275,21 +271,29 @@ public class CarouselControllerSceneTests : EngineTest
     }
 
     [Fact]
-    public void LoadLevelOnClickSendsLoadNextLevelOncePerClick()
+    public void LoadLevelOnClickLoadsTheNextSceneInBuildOrderOncePerClick()
     {
-        GameObject go = new GameObject("Button");
-        go.AddComponent<LoadLevelOnClick>();
-        NextLevelReceiver receiver = go.AddComponent<NextLevelReceiver>();
+        foreach (string name in new[] { "Menu", "Level1" })
+            EngineHost.AddScene(name, () =>
+            {
+                GameObject button = new GameObject("Button");
+                button.AddComponent<SceneLoader>();
+                button.AddComponent<LoadLevelOnClick>();
+            });
+        AddScenes("Level2");
+        SceneManager.LoadScene("Menu");
         EngineHost.Step();
+        Time.timeScale = 0f;
 
         Input.SetMouseButton(0, true);
         EngineHost.Run(0.1f);
-        Assert.Equal(1, receiver.calls);
+        Assert.Equal("Level1", SceneManagement.Name);
+        Assert.Equal(1f, Time.timeScale);
         Input.SetMouseButton(0, false);
         EngineHost.Step();
         Input.SetMouseButton(0, true);
-        EngineHost.Step();
-        Assert.Equal(2, receiver.calls);
+        EngineHost.Run(0.1f);
+        Assert.Equal("Level2", SceneManagement.Name);
         AssertNoScriptErrors();
     }
 }

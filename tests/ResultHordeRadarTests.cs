@@ -145,6 +145,7 @@ public class ResultHordeRadarTests : EngineTest
         PlayerPrefs.SetInt("GameFinished", finished);
         ResultScreenController screen = OpenAtLevelEnd(level, "LevelSelect", "Menu");
         GameObject player = GameObject.Find("Player"), rateUs = GameObject.Find("RateUs");
+        rateUs.SetActive(false);
         bool last = level.StartsWith("Level9");
 
         typeof(ResultScreenController).GetMethod(button).Invoke(screen, null);

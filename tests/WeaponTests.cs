@@ -180,6 +180,18 @@ public class WeaponTests : EngineTest
         Assert.False(iron.reloading);
         Assert.Equal(30, gun.bulletsLeft);
         Assert.Equal(120, gun.ammo);
+
+        // A reload started by the button is cancelled the same way.
+        Input.SetButton("Sprint", false);
+        EngineHost.Run(0.5f);
+        gun.bulletsLeft = 19;
+        Press("Reload", 0.1f);
+        Assert.True(iron.reloading);
+        Input.SetButton("Sprint", true);
+        EngineHost.Run(2f);
+        Assert.False(iron.reloading);
+        Assert.Equal(19, gun.bulletsLeft);
+        Assert.Equal(120, gun.ammo);
         AssertNoScriptErrors();
     }
 
