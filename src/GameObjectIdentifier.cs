@@ -170,7 +170,7 @@ public class GameObjectIdentifier {
                 };
             }
             RECOGNIZED_TYPES[(int)RecognizedType.WeaponPrefab] = new string[]{ 
-                "Transform", "BoxCollider", "WeaponPickup", "RigidBody"
+                "Transform", "BoxCollider", "WeaponPickup", "Rigidbody"
             };
         }
     }

@@ -111,9 +111,8 @@ public class GameObjectProxy {
 	}
 
 	public override bool Equals(object obj) {
-		// A null argument returns false. An argument of any other type throws
-		// InvalidCastException.
-		return Equals((GameObjectProxy)obj, false);
+		// A null argument, or one of any other type, returns false.
+		return Equals(obj as GameObjectProxy, false);
 	}
 	public virtual AssetReference[] GetAllAssetReferences() {
 		var list = new List<AssetReference>();

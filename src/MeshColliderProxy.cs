@@ -46,7 +46,7 @@ public class MeshColliderProxy : ComponentProxy
 
     public override bool Equals(object obj)
     {
-        return Equals((MeshColliderProxy)obj);
+        return Equals(obj as MeshColliderProxy);
     }
 
 }

@@ -37,11 +37,11 @@ public class MeshFilterProxy : ComponentProxy
             if (other == null) return false;
             // Mesh equality is the UnityEngine.Object equality, so two proxies match only when
             // they hold the same mesh instance.
-            return mesh.Equals(other.mesh);
+            return mesh == other.mesh;
         }
 
         public override bool Equals(object obj)
         {
-            return Equals((MeshFilterProxy)obj);
+            return Equals(obj as MeshFilterProxy);
         }
 }

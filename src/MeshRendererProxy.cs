@@ -45,6 +45,6 @@ public class MeshRendererProxy : ComponentProxy
 
         public override bool Equals(object obj)
         {
-            return Equals((MeshRendererProxy)obj);
+            return Equals(obj as MeshRendererProxy);
         }
 }

@@ -50,6 +50,7 @@ public class ProxyTests : EngineTest
         Assert.Equal(new[] { "Transform", "BoxCollider", "WeaponPickup", "Rigidbody" }, proxy.GetComponentNames());
         Assert.Contains("\"TransformProxy, Game\"", json);
         Assert.Equal(new GameObjectProxy(crate), JsonMapper.ToObject<GameObjectProxy>(json, JsonOptions.UseTypeHinting));
+        Assert.False(proxy.Equals(json));
         Assert.True(Check<SerializeGameObject>(c => { c.testObject = crate; c.desiredResult = json; }));
         Assert.False(Check<SerializeGameObject>(c => { c.testObject = crate; c.desiredResult = otherJson; }));
         Assert.StartsWith("Integration test failed", IntegrationTestEx.lastReport);
@@ -110,6 +111,9 @@ public class ProxyTests : EngineTest
         MeshFilter[] filters = { new GameObject().AddComponent<MeshFilter>(), new GameObject().AddComponent<MeshFilter>() };
         MeshFilterProxy[] meshProxies = filters.Select(f => { f.sharedMesh = shared; var p = new MeshFilterProxy(); p.CopyComponentValuesIntoProxy(f); return p; }).ToArray();
         Assert.False(meshProxies[0].Equals(meshProxies[1]));
+        // Proxies without a mesh match; a proxy of another kind is simply not equal.
+        Assert.True(new MeshFilterProxy().Equals(new MeshFilterProxy()));
+        Assert.All(new ComponentProxy[] { new MeshFilterProxy(), new MeshRendererProxy(), new MeshColliderProxy() }, p => Assert.False(p.Equals(new RemoveBodyProxy())));
         // MeshRendererProxy compares only its two flags.
         var renderer = new GameObject().AddComponent<MeshRenderer>();
         var rendererProxy = new MeshRendererProxy();
