@@ -52,7 +52,7 @@ public class ABTest_LoadBalanceSettings : MonoBehaviour {
             string JSONstring = MiniJSON.Json.Serialize(response);
 
 
-            if (JSONstring != null)
+            if (response != null && response.Count > 0)
             {
 
                 //Build a dictionary and pass it to the script that manages the plugin.
@@ -73,7 +73,7 @@ public class ABTest_LoadBalanceSettings : MonoBehaviour {
             }
             else 
             {
-                  // The fallback object is only shown when the response serialises to null.
+                  // The fallback object is shown when the request gives no response.
                   loadBalanceSettings.SetActive(true);
             }
            

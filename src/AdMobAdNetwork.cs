@@ -53,7 +53,8 @@ public static class AdMobAdNetwork
         perPlatformSettings = GetPerPlatformSettings();
 
         // Platforms other than Android and iOS, the editor included, get no ads. Later fetch and
-        // show calls then return early because perPlatformSettings is null.
+        // show calls then return early because perPlatformSettings is null, as they do without
+        // an app key.
         if (perPlatformSettings == null)
         {
             Debug.LogWarningFormat("Unable to display admob ads in the {0}", Application.platform);
@@ -66,6 +67,7 @@ public static class AdMobAdNetwork
         if(string.IsNullOrEmpty(perPlatformSettings.appId) || string.IsNullOrEmpty(perPlatformSettings.rewardedAdUnitId))
         {
             initStatus = AdInitStatus.NoAppKeyProvided;
+            perPlatformSettings = null;
             return;
         }
 
@@ -190,8 +192,10 @@ public static class AdMobAdNetwork
         interstitialAdSource = AdMobMediationSource.RequestPending;
 
         LogDebug("Fetching Interstitial Ad");
-        // A new InterstitialAd per fetch, since one serves a single load. Its handlers are
-        // attached to this object only.
+        // A new InterstitialAd per fetch, since one serves a single load, and the used one is
+        // destroyed. Its handlers are attached to this object only.
+        if (interstitialAd != null)
+            interstitialAd.Destroy();
         interstitialAd = new InterstitialAd(perPlatformSettings.interstitialAdUnitId);
         SetupInterstitialCallbacks(interstitialAd);
 
@@ -201,7 +205,7 @@ public static class AdMobAdNetwork
 
     public static bool ShowInterstitial()
     {
-        if (perPlatformSettings == null || !gameUsesInterstitials)
+        if (perPlatformSettings == null || !gameUsesInterstitials || interstitialAd == null)
         {
             LogDebug("Can't show interstitial ad; initStatus = {0}; game uses interstitials = {1}", initStatus, gameUsesInterstitials);
             return false;

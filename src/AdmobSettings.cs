@@ -97,7 +97,7 @@ public class AdmobSettings : ScriptableObject
     {
         get
         {
-            return androidInterstitialAd;
+            return Application.platform == RuntimePlatform.IPhonePlayer ? iOSInterstitialAd : androidInterstitialAd;
         }
     }
     
@@ -105,7 +105,7 @@ public class AdmobSettings : ScriptableObject
     {
         get
         {
-            return androidRewardedAd;
+            return Application.platform == RuntimePlatform.IPhonePlayer ? iOSRewardedAd : androidRewardedAd;
         }
     }
 

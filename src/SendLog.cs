@@ -42,5 +42,6 @@ public class SendLog : MonoBehaviour {
 		{
 			Debug.Log(www.text);
 		}
+		www.Dispose();
 	}
 }

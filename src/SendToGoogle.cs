@@ -239,6 +239,7 @@ public class SendToGoogle : MonoBehaviour
         // inspected.
         Debug.LogFormat("<color=green>Data sent to google</color>");
         yield return www;
+        www.Dispose();
 
     }
 

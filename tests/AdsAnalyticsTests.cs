@@ -43,6 +43,13 @@ public class AdsAnalyticsTests : EngineTest
         AssertNoScriptErrors();
     }
 
+    // As in a fresh run: no ad objects have been made yet.
+    static void FreshRun()
+    {
+        foreach (string field in new[] { "rewardBasedAd", "interstitialAd" })
+            typeof(AdMobAdNetwork).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
     [Theory]
     [InlineData(RuntimePlatform.IPhonePlayer, false, false, AdInitStatus.Initialized)]
     [InlineData(RuntimePlatform.Android, true, false, AdInitStatus.NoAppKeyProvided)]
@@ -57,16 +64,48 @@ public class AdsAnalyticsTests : EngineTest
             if (noAppId) settings.appId = "";
             if (noRewardedId) settings.rewardedAdUnitId = "";
             Application.platform = platform;
+            FreshRun();
             EngineHost.Boot();
 
             Assert.Equal(expected, AdMobAdNetwork.initStatus);
             Assert.Equal(expected == AdInitStatus.Initialized ? rewardedId : null, MobileAds.Requests.Select(r => r.adUnitId).FirstOrDefault());
+            // Nothing has loaded yet, and without a key there is nothing to ask.
+            Assert.False(AdMobAdNetwork.ShowRewardedVideo() || AdMobAdNetwork.IsRewardedVideoReady());
         }
         finally
         {
             settings.appId = appId;
             settings.rewardedAdUnitId = rewardedId;
         }
+    }
+
+    [Fact]
+    public void WithAutofetchOffNothingIsFetchedAndNoInterstitialCanShow()
+    {
+        FreshRun();
+        Application.platform = RuntimePlatform.Android;
+        AdMobAdNetwork.autofetch = false;
+        try
+        {
+            EngineHost.Boot();
+            Assert.Empty(MobileAds.Requests);
+            Assert.False(AdMobAdNetwork.ShowInterstitial());
+        }
+        finally
+        {
+            AdMobAdNetwork.autofetch = true;
+        }
+    }
+
+    [Fact]
+    public void TheLegacySettingsGiveThePlatformsOwnUnitIds()
+    {
+        AdmobSettings legacy = ScriptableObject.CreateInstance<AdmobSettings>();
+        legacy.androidInterstitialAd = "a-i"; legacy.androidRewardedAd = "a-r"; legacy.iOSInterstitialAd = "i-i"; legacy.iOSRewardedAd = "i-r";
+        Application.platform = RuntimePlatform.Android;
+        Assert.Equal(("a-i", "a-r"), (legacy.interstitialAd, legacy.rewardedAd));
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Assert.Equal(("i-i", "i-r"), (legacy.interstitialAd, legacy.rewardedAd));
     }
 
     [Fact]
@@ -202,10 +241,13 @@ public class AdsAnalyticsTests : EngineTest
         base.Dispose();
     }
 
-    [Fact]
-    public void LogoScreenStartsDeltaDnaAndItsBalanceReachesTheRevivePrompt()
+    // Without an engagement answer the fallback shows and the balance keeps its 3 seconds.
+    [Theory]
+    [InlineData(true, 7)]
+    [InlineData(false, 3)]
+    public void LogoScreenStartsDeltaDnaAndItsBalanceReachesTheRevivePrompt(bool answered, int duration)
     {
-        DDNA.Instance.SetEngagementResponse("logoScreenShowed", new Dictionary<string, object>
+        if (answered) DDNA.Instance.SetEngagementResponse("logoScreenShowed", new Dictionary<string, object>
         {
             { "parameters", new Dictionary<string, object> { { "invulnerabilityDuration", 7 } } }
         });
@@ -213,9 +255,9 @@ public class AdsAnalyticsTests : EngineTest
 
         Assert.True(DDNA.Instance.HasStarted);
         Assert.Equal("1.0.0", DDNA.Instance.ClientVersion);
-        Assert.False(fallback.activeSelf);
-        Assert.Equal(7, BalanceCentral.instance.GetInvulnerabilityDuration());
-        Assert.Equal(7, Object.FindObjectOfType<SaveLifeScript>().invulnerabilityShieldDuration);
+        Assert.Equal(!answered, fallback.activeSelf);
+        Assert.Equal(duration, BalanceCentral.instance.GetInvulnerabilityDuration());
+        Assert.Equal(duration, Object.FindObjectOfType<SaveLifeScript>().invulnerabilityShieldDuration);
         // Level 2's measurements record its start.
         EngineHost.AddScene("Level2", () => new GameObject("ABTest").AddComponent<ABTest_Level1Measurements>());
         UnityEngine.SceneManagement.SceneManager.LoadScene("Level2");

@@ -122,6 +122,8 @@ namespace GoogleMobileAds.Api
         readonly string m_AdUnitId;
         public InterstitialAd(string adUnitId) { m_AdUnitId = adUnitId; }
         public void LoadAd(AdRequest request) { Load(m_AdUnitId, request); }
+        // The stand-in holds no native ad to release.
+        public void Destroy() { }
     }
 
     public class RewardBasedVideoAd : FullScreenAd

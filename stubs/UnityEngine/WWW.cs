@@ -18,7 +18,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         volatile bool m_Done;
@@ -50,5 +50,7 @@ namespace UnityEngine
         public string error { get { return m_Done ? m_Error : null; } }
         public string text { get { return m_Done ? m_Text : ""; } }
         public override bool keepWaiting { get { return !m_Done; } }
+        // Nothing native is held here; the shared HttpClient stays open.
+        public void Dispose() { }
     }
 }
