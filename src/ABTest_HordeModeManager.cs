@@ -252,7 +252,8 @@ public class ABTest_HordeModeManager : MonoBehaviour {
             yield return new WaitForSeconds(1);
             enemyManager.FindEnemies();
             enemyCounterTxt.text = enemyManager.Enemies.Length.ToString();
-            if (enemyManager.Enemies.Length == 0)
+            // The wave ends only once all of its enemies have spawned and none is left.
+            if (enemyManager.Enemies.Length == 0 && currentEnemySpawnNumber >= wavesNumberOfTotalEnemies[currentWave])
             {
                 StartCoroutine("WaitForNewWave");
                 // Stopping by name only works on coroutines that were started by name, which is
@@ -282,7 +283,8 @@ public class ABTest_HordeModeManager : MonoBehaviour {
             {
                 SpawnWithDelay();
             }
-            else
+            // Checked again after a spawn, so the loop stops with the wave's last enemy.
+            if (currentEnemySpawnNumber >= wavesNumberOfTotalEnemies[currentWave])
             {
                 Debug.Log("The wave has finished spawning");
                 // Stopping before starting keeps only one pickup loop running, even though a new
@@ -388,7 +390,7 @@ public class ABTest_HordeModeManager : MonoBehaviour {
     void StartResultScreen()
     {
         var pointScript = Locator.Get<PointSystemManager>();
-        // Called before the null check below, so if Locator returns nothing, this line throws.
+        if (!pointScript) return;
         pointScript.levelEndTriggered = true;
         // Returns early unless the point system has flagged the level as complete.
         if (!pointScript || !pointScript.levelcomplete) return;

@@ -67,6 +67,11 @@ public class PauseManager : MonoBehaviour, IPopup
     if (midWeaponIndex != -1)
     {
       m_WeaponName.text = weaponList[midWeaponIndex].gameObject.name;
+      // Shown as the carousel shows it.
+      if (m_WeaponName.text == "Knife")
+      {
+        m_WeaponName.text = "Machete";
+      }
     }
   }
 

@@ -72,7 +72,7 @@ public class Pickup_Armor : MonoBehaviour
       return;
     }
     //if the FPS controller isn't there, nothing more is done
-    if (!(targetFPSPlayer.hitPoints < targetFPSPlayer.maximumHitPoints))
+    if (!(targetFPSPlayer.hitPoints < targetFPSPlayer.maximumHitPoints) && !(targetFPSPlayer.armorPoints < armorToAdd))
     {
       if ((bool)fullSound)
       {

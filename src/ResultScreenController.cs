@@ -551,6 +551,12 @@ public class ResultScreenController : MonoBehaviour, IPopup
 		if (nextLevelIndex < launchController.levelCount + 1)
 		{
 			Debug.LogFormat("next level index: {0}, levelCount: {1}", nextLevelIndex, launchController.levelCount + 1);
+			// Without a UI manager there is no rate-us prompt to lead on, so the next scene loads.
+			if (!uIManager)
+			{
+				SceneManagement.LoadAsync(SceneManagement.Index + 1);
+				return;
+			}
 			uIManager.rateUsGameObject.SetActive(true);
 		}
 		else
@@ -594,6 +600,8 @@ public class ResultScreenController : MonoBehaviour, IPopup
 		finalScoreLabelUI.localPosition = new Vector3(0, 14.47499f, 0);
 		goldAnim.gameObject.SetActive(false);
 		doItOnce = true;
+		// Deactivation stopped any running count.
+		doingCoroutine = false;
 		stars[1].GetComponent<Image>().sprite = starsSprites[0];
 		stars[2].GetComponent<Image>().sprite = starsSprites[0];
 		GoldObject.SetActive(false);

@@ -31,7 +31,7 @@ public class Rocket : MonoBehaviour
 		
 		Vector3 pos = contact.point;
 		Instantiate(detonator, pos, rot);
-		scorchMark = Instantiate(scorchMark, Vector3.zero, Quaternion.identity);
+		scorchMark = Instantiate(scorchMark, pos, rot);
 		Destroy(this.gameObject);
 	}
 }

@@ -1488,7 +1488,7 @@ public class Weapon : MonoBehaviour
 
             go.transform.position = spawnPosition;
 
-            go.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 0, arrowMaxPower), ForceMode.Impulse);
+            go.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 0, arrowPower), ForceMode.Impulse);
             go.AddComponent<ConstantForce>();
             go.GetComponent<ArrowController>().damage = damage;
             go.GetComponent<ArrowController>().direction = direction;

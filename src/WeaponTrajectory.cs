@@ -159,6 +159,8 @@ public class WeaponTrajectory : MonoBehaviour
             dotCamera.GetComponent<BoxCollider>().enabled = false;
             dotCamera.GetComponent<ConstantForce>().force = new Vector3(0f, gameObject.GetComponent<Weapon>().negativeGravity, 0f);
             dotCamTrail = dotCamera.GetComponent<TrailRenderer>();
+            // Removed a second after launch, as TrajectoryDot removes the dots' dummy.
+            Destroy(dotCamera, 1f);
         }
         
 
@@ -189,7 +191,7 @@ public class WeaponTrajectory : MonoBehaviour
         {
             crosshairAtMesh.SetActive(true);
             crosshairAtMesh.transform.position = this.transform.position;
-            crosshair.transform.LookAt(player.transform);
+            crosshairAtMesh.transform.LookAt(player.transform);
         }
     }
 
@@ -200,7 +202,7 @@ public class WeaponTrajectory : MonoBehaviour
         {
             crosshairAtMesh.SetActive(true);
             crosshairAtMesh.transform.position = this.transform.position;
-            crosshair.transform.LookAt(player.transform);
+            crosshairAtMesh.transform.LookAt(player.transform);
             StopCoroutine(invokeDummyBall);
         }
     }

@@ -18,11 +18,11 @@ public class restartdeactivate : MonoBehaviour
 
 	public void Deactivate  ()
 	{
-		if (nightCanvas == enabled)
+		if (nightCanvas)
 		{
 			nightCanvas.SetActive(false);
 		}
-		if (crouchbutton == enabled)
+		if (crouchbutton)
 		{
 			crouchbutton.SetActive(false);
 		}

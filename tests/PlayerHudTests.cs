@@ -56,7 +56,7 @@ public class PlayerHudTests : EngineTest
     [Theory]
     [InlineData(false, true, false, 6f)]
     [InlineData(true, false, true, 4f)]
-    public void ArmorIsRefusedAtFullHealthThenHealsAndArmorsTheHurtPlayer(bool simple, bool suitHelmet, bool armorHelmet, float walk)
+    public void ArmorIsTakenAtFullHealthThenRefusedAtFullArmorAndHealsTheHurtPlayer(bool simple, bool suitHelmet, bool armorHelmet, float walk)
     {
         Load(extras: () =>
         {
@@ -69,20 +69,29 @@ public class PlayerHudTests : EngineTest
         FPSPlayer p = Object.FindObjectOfType<FPSPlayer>();
         FPSRigidBodyWalker walker = p.FPSWalkerComponent;
         Footsteps steps = p.GetComponent<Footsteps>();
-        Pickup_Armor armor = new GameObject("Armor").AddComponent<Pickup_Armor>();
-        armor.armorToAdd = 50; armor.healthToAdd = 30; armor.armorVarforFPS = 0.5f; armor.simpleArmorPiece = simple;
-        armor.newWalkSpeed = 6; armor.newSpeed = 10; armor.newJumpSpeed = 7;
-        armor.pickupSound = new AudioClip(); armor.fullSound = new AudioClip();
-        EngineHost.Step();
+        Func<Pickup_Armor> make = () =>
+        {
+            Pickup_Armor made = new GameObject("Armor").AddComponent<Pickup_Armor>();
+            made.armorToAdd = 50; made.healthToAdd = 30; made.armorVarforFPS = 0.5f; made.simpleArmorPiece = simple;
+            made.newWalkSpeed = 6; made.newSpeed = 10; made.newJumpSpeed = 7;
+            made.pickupSound = new AudioClip(); made.fullSound = new AudioClip();
+            EngineHost.Step();
+            return made;
+        };
+        Pickup_Armor armor = make();
         Touch(armor, p);
-        // The bar, hidden at the start, shows even on a refused pickup, as Pickup_Armor says.
-        Assert.Equal((true, armor.fullSound, 100f, false, 0f, 4f, true), ((bool)armor, AudioSource.playedAtPoint.Single().clip, p.hitPoints, p.isArmored, p.armorPoints, walker.walkSpeed, Locator.Get<UIManager>().ArmorUIBar.activeSelf));
-
-        p.hitPoints = 40f;
-        Touch(armor, p);
-        Assert.Equal((false, armor.pickupSound, 70f, true, 0.5f, 50f, 50f), ((bool)armor, AudioSource.playedAtPoint.Last().clip, p.hitPoints, p.isArmored, p.armorVar, p.armorPoints, p.maximumArmorPoints));
+        Assert.Equal((false, armor.pickupSound, 100f, true, 0.5f, 50f, 50f), ((bool)armor, AudioSource.playedAtPoint.Single().clip, p.hitPoints, p.isArmored, p.armorVar, p.armorPoints, p.maximumArmorPoints));
         Assert.Equal((true, "AP: 50", suitHelmet, armorHelmet), (Locator.Get<UIManager>().ArmorUIBar.activeSelf, UIInformationManager.Instance.m_ArmorText.text, p.helmetSuit.activeSelf, p.helmetArmor.activeSelf));
         Assert.Equal((walk, simple ? 8f : 10f, simple ? 4f : 7f, simple ? null : steps.dinoSteps), (walker.walkSpeed, walker.sprintSpeed, walker.jumpSpeed, steps.footSteps));
+
+        // The bar shows even on a refused pickup, as Pickup_Armor says.
+        armor = make();
+        Locator.Get<UIManager>().ArmorUIBar.SetActive(false);
+        Touch(armor, p);
+        Assert.Equal((true, armor.fullSound, true), ((bool)armor, AudioSource.playedAtPoint.Last().clip, Locator.Get<UIManager>().ArmorUIBar.activeSelf));
+        p.hitPoints = 40f;
+        Touch(armor, p);
+        Assert.Equal((false, armor.pickupSound, 70f), ((bool)armor, AudioSource.playedAtPoint.Last().clip, p.hitPoints));
         AssertNoScriptErrors();
     }
 

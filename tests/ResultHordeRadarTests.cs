@@ -101,8 +101,14 @@ public class ResultHordeRadarTests : EngineTest
         Assert.Equal(50 + 23, BlockCurrency.Balance);
         EngineHost.Step();
         Assert.NotEqual("x 73", Txt("CubesScore"));
+        // Closed mid-count and shown again, the screen counts anew.
+        GameObject canvas = GameObject.Find("ResultCanvas");
+        screen.CloseResultsScreen();
+        canvas.SetActive(true);
+        screen.gameObject.SetActive(true);
+        screen.AddGoldCubes();
         EngineHost.Run(1.1f);
-        Assert.Equal("x 73", Txt("CubesScore"));
+        Assert.Equal("x 96", Txt("CubesScore"));
         screen.SetOverAllScore();
         Assert.Equal(3390, PlayerPrefs.GetInt("OverallScore"));
         EngineHost.Run(1.1f);
@@ -155,6 +161,17 @@ public class ResultHordeRadarTests : EngineTest
         Assert.Equal(button != "NextLevel" || last, !player);
         Assert.Equal(new[] { zoom, fromMenu, last ? 1 : finished }, new[] { "LevelToZoom", "ComesFromMenu", "GameFinished" }.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Equal(button == "NextLevel" && !last, rateUs && rateUs.activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void NextLevelWithoutAUIManagerLoadsTheNextScene()
+    {
+        ResultScreenController screen = OpenAtLevelEnd("Level1", "Level2");
+        Object.DestroyImmediate(Object.FindObjectOfType<UIManager>());
+        screen.NextLevel();
+        EngineHost.Run(0.1f);
+        Assert.Equal("Level2", SceneManagement.Name);
         AssertNoScriptErrors();
     }
 
@@ -250,6 +267,27 @@ public class ResultHordeRadarTests : EngineTest
         Object.FindObjectOfType<ABTest_HordeModeManager>().enabled = false;
         Assert.False(panel.activeSelf);
         Assert.NotNull(GameObject.Find("radar_panel"));
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void AWaveSpawningEveryFiveSecondsEndsOnlyOnceItsEnemiesHaveAllSpawnedAndDied()
+    {
+        Level("Level5Horde", () => { Horde(); Set(Object.FindObjectOfType<ABTest_HordeModeManager>(), ("wavesSpawnRate", Enumerable.Repeat(5f, 10).ToArray())); });
+        Boot();
+
+        // Spawning starts at 6.5 s, so the enemies come at 11.5 and 16.5 s.
+        EngineHost.Run(12f);
+        Assert.Equal(new[] { "1", "" }, new[] { "enemy_counter_text", "end_wave_text" }.Select(Txt));
+        KillEnemies();
+        EngineHost.Run(5f);
+        Assert.Equal(new[] { "1", "" }, new[] { "enemy_counter_text", "end_wave_text" }.Select(Txt));
+        KillEnemies();
+        EngineHost.Run(2f);
+        Assert.Equal("End of wave 1", Txt("end_wave_text"));
+        // Wave 2 spawns only after its count-down.
+        EngineHost.Run(4f);
+        Assert.Equal("0", Txt("enemy_counter_text"));
         AssertNoScriptErrors();
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -238,7 +239,8 @@ public class WeaponTests : EngineTest
         Press("Fire1", 1.2f);
         Assert.Equal(1.18f, gun.arrowPower, 3);
         GameObject arrow = GameObject.Find("Arrow(Clone)");
-        Assert.Equal(1.5f, arrow.GetComponent<Rigidbody>().velocity.magnitude, 3);
+        // Launched with the charged power over the arrow's mass of 2.
+        Assert.Equal(0.59f, arrow.GetComponent<Rigidbody>().velocity.magnitude, 3);
         Assert.Equal(29, gun.bulletsLeft);
 
         arrow.SendMessage("OnCollisionEnter", new Collision(enemy.GetComponent<Collider>()));
@@ -362,6 +364,15 @@ public class WeaponTests : EngineTest
         Assert.Equal(0.9f - 8.31f * 0.25f * 0.25f / 2f, last.transform.position.y, 3);
         Assert.Equal(3f, last.transform.position.z, 3);
 
+        // Without dots a dummy prefab is flicked each time, and each is gone a second after launch.
+        GameObject flicked = Prefab("Dummy");
+        flicked.AddComponent<BoxCollider>(); flicked.AddComponent<ConstantForce>();
+        ComponentProxy.SetFieldValue(preview, "dummyObject", flicked);
+        ComponentProxy.SetFieldValue(preview, "isUsingDots", false);
+        EngineHost.Run(3f);
+        Assert.InRange(Object.FindObjectsOfType<Rigidbody>().Count(b => b.name == "Dummy(Clone)"), 1, 2);
+        ComponentProxy.SetFieldValue(preview, "isUsingDots", true);
+
         icon.SetActive(false);
         gun.usePathTrajectoryRender = false;
         EngineHost.Run(1f);
@@ -415,9 +426,9 @@ public class WeaponTests : EngineTest
         shot.SendMessage("OnCollisionEnter", new Collision(enemy.GetComponent<Collider>(), new[] { new ContactPoint(point, Vector3.back) }));
         EngineHost.Step();
         Assert.False(shot);
-        Transform blast = GameObject.Find("Detonator(Clone)").transform;
-        Assert.Equal(point, blast.position);
-        Assert.True(Vector3.Distance(Vector3.back, blast.up) < 1e-4f);
+        Transform blast = GameObject.Find("Detonator(Clone)").transform, scorch = GameObject.Find("Scorch(Clone)").transform;
+        Assert.Equal(new[] { point, point }, new[] { blast.position, scorch.position });
+        Assert.True(Vector3.Distance(Vector3.back, blast.up) < 1e-4f && Vector3.Distance(Vector3.back, scorch.up) < 1e-4f);
         AssertNoScriptErrors();
     }
 
