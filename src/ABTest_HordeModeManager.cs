@@ -393,7 +393,7 @@ public class ABTest_HordeModeManager : MonoBehaviour {
         if (!pointScript) return;
         pointScript.levelEndTriggered = true;
         // Returns early unless the point system has flagged the level as complete.
-        if (!pointScript || !pointScript.levelcomplete) return;
+        if (!pointScript.levelcomplete) return;
         pointScript.SetTimeBonusPoints();
 
         var resultsUI = Locator.Get<ResultScreenController>();
