@@ -12,7 +12,7 @@ public class LoadLevelOnClick : MonoBehaviour
         {
             // SendMessage calls LoadNextLevel on every script attached to this GameObject. If no
             // script has that method, Unity logs an error.
-            gameObject.SendMessage(messageName: "LoadNextLevel");
+            gameObject.SendMessage(methodName: "LoadNextLevel");
         }
     }
 }

@@ -84,8 +84,7 @@ namespace UnityEngine
             return SelfAndDescendants(includeInactive).SelectMany(g => g.Live().OfType<T>()).ToArray();
         }
 
-        // Unity names this parameter methodName; LoadLevelOnClick passes it by the name messageName.
-        public void SendMessage(string messageName) { SendMessage(messageName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
