@@ -168,7 +168,7 @@ public class ABTest_HordeModeManager : MonoBehaviour {
 
         var gameEvent = gameEventname;
 
-        var ultimogaim = new Dictionary<string, object>
+        var eventData = new Dictionary<string, object>
         {
             { "NumberOfDeaths", AnalyticsManager.Instance.m_NumberOfDeaths },
             { "NumberOfDeathWatches", AnalyticsManager.Instance.m_NumberOfDeathWatches },
@@ -176,7 +176,7 @@ public class ABTest_HordeModeManager : MonoBehaviour {
             { "TimeOnLevel",levelTimer }
         };
 
-        UnityEngine.Analytics.Analytics.CustomEvent(gameEvent, ultimogaim);
+        UnityEngine.Analytics.Analytics.CustomEvent(gameEvent, eventData);
     }
 
     void InitialWait()
@@ -357,7 +357,7 @@ public class ABTest_HordeModeManager : MonoBehaviour {
             var gameEventname = "Level" + levelNum + "Completed";
             var gameEvent = gameEventname;
 
-            var temp = new Dictionary<string, object>
+            var eventData = new Dictionary<string, object>
             {
                 { "NumberOfDeaths", AnalyticsManager.Instance.m_NumberOfDeaths },
                 { "NumberOfDeathWatches", AnalyticsManager.Instance.m_NumberOfDeathWatches },
@@ -365,7 +365,7 @@ public class ABTest_HordeModeManager : MonoBehaviour {
                 { "TimeToFinishLevel",levelTimer }
             };
 
-            UnityEngine.Analytics.Analytics.CustomEvent(gameEvent, temp);
+            UnityEngine.Analytics.Analytics.CustomEvent(gameEvent, eventData);
             StartCoroutine("OpenResultScreen");
             StopCoroutine("WaitForNewWave");
 
@@ -413,9 +413,9 @@ public class ABTest_HordeModeManager : MonoBehaviour {
             // level.
             yield return new WaitForSeconds(objectSpawnRate);
 
-            //The factor is: ammoPack = 0, healthPack = 1, weapon = 2
-            int factor = Random.Range(0, 3);
-            switch (factor)
+            //The pickupType is: ammoPack = 0, healthPack = 1, weapon = 2
+            int pickupType = Random.Range(0, 3);
+            switch (pickupType)
             {
                 case 0:
 
@@ -499,14 +499,14 @@ public class ABTest_HordeModeManager : MonoBehaviour {
 
         // FindObjectsOfTypeAll also returns assets and prefabs that are not in the scene; the
         // first object whose name matches is returned.
-        Transform[] allCodes = Resources.FindObjectsOfTypeAll<Transform>();
-        Debug.LogFormat("Number of objects: {0}", allCodes.Length);
-        for (int i = 0; i < allCodes.Length; i++)
+        Transform[] allTransforms = Resources.FindObjectsOfTypeAll<Transform>();
+        Debug.LogFormat("Number of objects: {0}", allTransforms.Length);
+        for (int i = 0; i < allTransforms.Length; i++)
         {
-            if (allCodes[i].name == name)
+            if (allTransforms[i].name == name)
             {
                 Debug.LogFormat("{0} found", name);
-                return allCodes[i].gameObject;
+                return allTransforms[i].gameObject;
             }                
         }
 

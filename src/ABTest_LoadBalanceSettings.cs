@@ -12,7 +12,7 @@ public class ABTest_LoadBalanceSettings : MonoBehaviour {
 	[SerializeField] string COLLECT_URL = string.Empty;
 	[SerializeField] string ENGAGE_URL = string.Empty;
 
-    GameObject loadBalanceSceneAllObjects;
+    GameObject loadBalanceSettingsParent;
 
 
     /// <summary>
@@ -29,8 +29,8 @@ public class ABTest_LoadBalanceSettings : MonoBehaviour {
 
         if(loadBalanceSettings == null)
         {
-            loadBalanceSceneAllObjects = GameObject.Find("LoadBalanceSettingsParent");
-            var allObjects = loadBalanceSceneAllObjects.GetComponentsInChildren<Transform>(true);
+            loadBalanceSettingsParent = GameObject.Find("LoadBalanceSettingsParent");
+            var allObjects = loadBalanceSettingsParent.GetComponentsInChildren<Transform>(true);
             // Index 0 is the parent itself, so index 1 is its first descendant, found even when
             // inactive because of the true argument.
             loadBalanceSettings = allObjects[1].gameObject;

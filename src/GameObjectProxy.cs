@@ -13,7 +13,7 @@ public class GameObjectProxy {
 	public string name;
 	public ComponentDetails[] components;
 	public PrefabDetails prefabDetails = new PrefabDetails();
-	private string[] rendererDetails = new string[]{ "MeshFilter", "MeshRenderer", "Rigidbody" };
+	private string[] keepPrefabValues = new string[]{ "MeshFilter", "MeshRenderer", "Rigidbody" };
 
 	public GameObjectProxy(GameObject gameObject) {
         CreateProxyFor(gameObject);
@@ -38,7 +38,7 @@ public class GameObjectProxy {
         int componentCount = components_list.Length;
 		components = new ComponentDetails[componentCount];
 		for (int i = 0; i < componentCount; i++) {
-            components[i] = new ComponentDetails(components_list[i], rendererDetails);
+            components[i] = new ComponentDetails(components_list[i], keepPrefabValues);
         }
 		prefabDetails.SetDetailsForPrefabOfObject(go);
 	}
@@ -165,10 +165,10 @@ public class GameObjectProxy {
 			return;
 		}
         gameObject.name = name;
-		Component[] combinedComponents_list = gameObject.GetComponents<Component>();
+		Component[] realComponents = gameObject.GetComponents<Component>();
 		for (int i = 0; i < this.components.Length; i++) {
 			ComponentDetails cd_proxy = this.components[i];
-			Component realComponent = combinedComponents_list[i];
+			Component realComponent = realComponents[i];
             Debug.LogFormat("PPOIC {0} -> {1}", cd_proxy.name, realComponent.TypeName());
             if (!cd_proxy.name.Equals(realComponent.TypeName())) {
                 Debug.LogWarningFormat("On {0}, expected {1} in index {2}, but got a {3}",gameObject,cd_proxy.name,i,realComponent.TypeName());

@@ -71,10 +71,10 @@ public class GameProxy : System.Object {
 
 	private System.Collections.Generic.HashSet<string> GetPrefabSourcePaths() {
 		// The set keeps each path once, even when several levels share it.
-		System.Collections.Generic.HashSet<string> prefabs = new System.Collections.Generic.HashSet<string>();		
+		System.Collections.Generic.HashSet<string> prefabPaths = new System.Collections.Generic.HashSet<string>();		
 		foreach (LevelProxy level in levels) {
-			prefabs.UnionWith(level.GetPrefabReferences());
+			prefabPaths.UnionWith(level.GetPrefabReferences());
 		}
-		return prefabs;
+		return prefabPaths;
 	}
 }

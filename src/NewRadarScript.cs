@@ -222,7 +222,7 @@ public class NewRadarScript : MonoBehaviour
 			// Every navRadar child must have a NavBlipReference and a child at index 0, or this
 			// throws.
 			Transform target = blip.GetComponent<NavBlipReference>().m_NavBlipReference;
-			Transform obj = blip.GetChild(0);
+			Transform arrow = blip.GetChild(0);
 
 			if (target)
 			{
@@ -234,48 +234,48 @@ public class NewRadarScript : MonoBehaviour
 					blip.gameObject.GetComponent<Image>().enabled = false;
 
 					//set the up sprite image
-					obj.GetComponent<Image>().sprite = upArrow;
+					arrow.GetComponent<Image>().sprite = upArrow;
 					
 					// Special blips are recognised only by name. The name includes the vehicle's
 					// object name, for example "Tank".
 					if (blip.name.Contains("Tank") || blip.name.Contains("Helicopter"))
 					{
 						//because it is a special enemy so we need at least change its size
-						obj.localScale = new Vector3(specialArrowSize, specialArrowSize, specialArrowSize);
-						obj.GetComponent<Image>().color = specialUpArrowColor;
+						arrow.localScale = new Vector3(specialArrowSize, specialArrowSize, specialArrowSize);
+						arrow.GetComponent<Image>().color = specialUpArrowColor;
 					}
 					else //a normal enemy uses the normal arrow size and color
 					{
-						obj.localScale = new Vector3(arrowsSize, arrowsSize, arrowsSize);
-						obj.GetComponent<Image>().color = upArrowColor;
+						arrow.localScale = new Vector3(arrowsSize, arrowsSize, arrowsSize);
+						arrow.GetComponent<Image>().color = upArrowColor;
 					}
 
-					obj.gameObject.SetActive(true);
+					arrow.gameObject.SetActive(true);
 				}
 				//if the enemy position is lower than that of FPSPlayer
 				//down arrow -> this blip
 				else if (target.position.y < player.transform.position.y - heightToCheck)
 				{
 					blip.gameObject.GetComponent<Image>().enabled = false;
-					obj.GetComponent<Image>().sprite = downArrow;
+					arrow.GetComponent<Image>().sprite = downArrow;
 					
 					if (blip.name.Contains("Tank") || blip.name.Contains("Helicopter"))
 					{
-						obj.localScale = new Vector3(specialArrowSize, specialArrowSize, specialArrowSize);
-						obj.GetComponent<Image>().color = specialDownArrowColor;
+						arrow.localScale = new Vector3(specialArrowSize, specialArrowSize, specialArrowSize);
+						arrow.GetComponent<Image>().color = specialDownArrowColor;
 					}
 					else
 					{
-						obj.localScale = new Vector3(arrowsSize, arrowsSize, arrowsSize);
-						obj.GetComponent<Image>().color = downArrowColor;
+						arrow.localScale = new Vector3(arrowsSize, arrowsSize, arrowsSize);
+						arrow.GetComponent<Image>().color = downArrowColor;
 					}
 
-					obj.gameObject.SetActive(true);
+					arrow.gameObject.SetActive(true);
 				}
 				else
 				{
 					blip.gameObject.GetComponent<Image>().enabled = true;
-					obj.gameObject.SetActive(false);
+					arrow.gameObject.SetActive(false);
 				}
 			}
 		}

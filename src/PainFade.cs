@@ -46,15 +46,15 @@ public class PainFade : MonoBehaviour
 
     // Fade texture out
     alpha = Mathf.Clamp01(alpha);
-    float fadeSpeed = 0.0f;
+    float elapsed = 0.0f;
 
-    while (fadeSpeed < fadeLength)
+    while (elapsed < fadeLength)
     {
-      fadeSpeed = fadeSpeed + Time.deltaTime;
+      elapsed = elapsed + Time.deltaTime;
       // InverseLerp runs from fadeLength down to 0, so alpha falls from full to zero; with
       // fadeLength 2 and alpha 0.8, at 0.5 s it is 0.75 * 0.8 = 0.6.
       curColor.a =
-        Mathf.InverseLerp(fadeLength, 0.0f, fadeSpeed) *
+        Mathf.InverseLerp(fadeLength, 0.0f, elapsed) *
         alpha;
       gameObject.GetComponent<GUITexture>().color =
         curColor;

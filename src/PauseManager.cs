@@ -277,10 +277,10 @@ public class PauseManager : MonoBehaviour, IPopup
   private void SetMissionInfo()
   {
     // Mission and reward tables are read zero-based, so level 1 reads entry 0.
-    int num = SceneManagement.LevelIndex - 1;
-    string arg = TimeManager.FormatTimeRequire(num);
-    string text = string.Format("Finish mission within {0} to win", arg);
+    int levelIndex = SceneManagement.LevelIndex - 1;
+    string requiredTime = TimeManager.FormatTimeRequire(levelIndex);
+    string text = string.Format("Finish mission within {0} to win", requiredTime);
     m_MissionText.text = text;
-    m_MissionRewardImage.sprite = weaponReward.GetSprite(num);
+    m_MissionRewardImage.sprite = weaponReward.GetSprite(levelIndex);
   }
 }

@@ -47,7 +47,7 @@ public class ResultScreenController : MonoBehaviour, IPopup
 	#endregion
 	
 	#region private variables
-	int temporalScore;
+	int runningScore;
 	int scoreToUpdateTo;
 	UIPoitSystemController UIPointSystem;
 	bool doingCoroutine = false;
@@ -220,7 +220,7 @@ public class ResultScreenController : MonoBehaviour, IPopup
 		if (doItOnce)
 		{
 			GlowAnim.SetTrigger("glow");
-			UpdateScore(temporalScore + UIPointSystem.Scores[0], duration, null, temporalScore);
+			UpdateScore(runningScore + UIPointSystem.Scores[0], duration, null, runningScore);
 		}
 	}
 	public void StartLevelFinishBonusAnimation()
@@ -228,7 +228,7 @@ public class ResultScreenController : MonoBehaviour, IPopup
 		if (doItOnce)
 		{
 			GlowAnim.SetTrigger("glow");
-			UpdateScore(temporalScore + UIPointSystem.Scores[1], duration, null, temporalScore);
+			UpdateScore(runningScore + UIPointSystem.Scores[1], duration, null, runningScore);
 		}
 	}
 	public void StartTimeCompletionBonusAnimation()
@@ -236,7 +236,7 @@ public class ResultScreenController : MonoBehaviour, IPopup
 		if (doItOnce)
 		{
 			GlowAnim.SetTrigger("glow");
-			UpdateScore(temporalScore + UIPointSystem.Scores[2], duration, null, temporalScore);
+			UpdateScore(runningScore + UIPointSystem.Scores[2], duration, null, runningScore);
 		}
 	}
 	public void StartDifficultyBonusAnimation()
@@ -244,7 +244,7 @@ public class ResultScreenController : MonoBehaviour, IPopup
 		if (doItOnce)
 		{
 			GlowAnim.SetTrigger("glow");
-			UpdateScore(temporalScore + UIPointSystem.Scores[3], duration, null, temporalScore);
+			UpdateScore(runningScore + UIPointSystem.Scores[3], duration, null, runningScore);
 		}
 	}
 
@@ -457,18 +457,18 @@ public class ResultScreenController : MonoBehaviour, IPopup
 	IEnumerator IE_UpdateScore(float duration, UnityEngine.Events.UnityAction onComplete, int UItarget, int scoreNumber)
 	{
 		doingCoroutine = true;
-		float currentValue = scoreNumber;
-		float blah = scoreNumber;
+		float startValue = scoreNumber;
+		float lerpedScore = scoreNumber;
 
 		float t = 0;
 		while (scoreNumber != scoreToUpdateTo)
 		{
 			t += Time.deltaTime / duration;
-			blah = Mathf.Lerp(currentValue, scoreToUpdateTo, t);
-			scoreNumber = (int)blah;
+			lerpedScore = Mathf.Lerp(startValue, scoreToUpdateTo, t);
+			scoreNumber = (int)lerpedScore;
 			if (UItarget == 0)
 			{
-				temporalScore = scoreNumber;
+				runningScore = scoreNumber;
 				finalScore.text = scoreNumber.ToString();
 			}
 			else if (UItarget == 1)
@@ -576,7 +576,7 @@ public class ResultScreenController : MonoBehaviour, IPopup
 
 	void reset()
 	{
-		temporalScore = 0;
+		runningScore = 0;
 		Animator anim = GetComponent<Animator>();
 		if(anim && anim.isInitialized) {
 			anim.SetTrigger("reset");

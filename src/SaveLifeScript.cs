@@ -152,8 +152,8 @@ public class SaveLifeScript : MonoBehaviour {
     /// Time.timeScale is 0, so the wait also ends while the game is paused.
     /// </summary>
     IEnumerator SafeGuard () {
-		float seconds = Time.realtimeSinceStartup;
-		while(Time.realtimeSinceStartup < seconds+1)
+		float startTime = Time.realtimeSinceStartup;
+		while(Time.realtimeSinceStartup < startTime+1)
 				yield return null;
 		ask = true;
 	}

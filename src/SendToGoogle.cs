@@ -12,7 +12,7 @@ public class SendToGoogle : MonoBehaviour
     /// onlyOnce gates Send. It is cleared when a post starts and set again in Update after more
     /// than 2 seconds, so a send within that window is dropped.
     /// </summary>
-    private float timerOnlyOne = 0;
+    private float timerOnlyOnce = 0;
 
     string Name = "no data";
     string version = "no data";
@@ -61,12 +61,12 @@ public class SendToGoogle : MonoBehaviour
     {
         if (!onlyOnce)
         {
-            timerOnlyOne += Time.deltaTime;
+            timerOnlyOnce += Time.deltaTime;
             // The timer uses Time.deltaTime, so while Time.timeScale is 0 the 2-second window
             // never ends and no further send goes out.
-            if (timerOnlyOne > 2)
+            if (timerOnlyOnce > 2)
             {
-                timerOnlyOne = 0;
+                timerOnlyOnce = 0;
                 onlyOnce = true;
             }
         }

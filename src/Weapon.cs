@@ -1789,7 +1789,7 @@ public class Weapon : MonoBehaviour
     {
         // Recoil is strongest when crouched and moving (2.75x), medium when standing (1.75x), and
         // base when zoomed or prone. The camera moves 10% of the way toward the kick each shot.
-        float shotsFired = 1.2f;
+        float recoilFactor = 1.2f;
 
         if ((player.zoomed || FPSWalker.prone) && meleeSwingDelay == 0f)
         {
@@ -1818,29 +1818,29 @@ public class Weapon : MonoBehaviour
             {
                 // After shotsBeforeRecoil shots the climb grows with the streak. Example: 7 shots,
                 // threshold 4, increase 1.75 gives 4^(1.2/1.75), about 2.59.
-                shotsFired = Mathf.Pow(multiBarrelSmokeShots - (shotsBeforeRecoil - 1), shotsFired / viewKickIncrease);
+                recoilFactor = Mathf.Pow(multiBarrelSmokeShots - (shotsBeforeRecoil - 1), recoilFactor / viewKickIncrease);
             }
             else if (!FPSWalker.prone)
             {
-                shotsFired = 1.2f;
+                recoilFactor = 1.2f;
             }
             else
             {
-                shotsFired = 0.5f;
+                recoilFactor = 0.5f;
             }
 
             if (useViewClimb)
             {
                 if (viewClimbUp > 0f)
                 {
-                    MouseLook.recoilY += upAmount / 8f * viewClimbUp * (shotsFired / 6f);
-                    MouseLookAim.recoilY += upAmount / 8f * viewClimbUp * (shotsFired / 6f);
+                    MouseLook.recoilY += upAmount / 8f * viewClimbUp * (recoilFactor / 6f);
+                    MouseLookAim.recoilY += upAmount / 8f * viewClimbUp * (recoilFactor / 6f);
                 }
 
                 if (viewClimbSide > 0f || viewClimbRight > 0f)
                 {
-                    MouseLook.recoilX += (sideAmount / 4f * viewClimbSide + viewClimbRight) * (shotsFired / 2f);
-                    MouseLookAim.recoilX += (sideAmount / 4f * viewClimbSide + viewClimbRight) * (shotsFired / 2f);
+                    MouseLook.recoilX += (sideAmount / 4f * viewClimbSide + viewClimbRight) * (recoilFactor / 2f);
+                    MouseLookAim.recoilX += (sideAmount / 4f * viewClimbSide + viewClimbRight) * (recoilFactor / 2f);
                 }
             }
         }
@@ -1864,16 +1864,16 @@ public class Weapon : MonoBehaviour
     {
         // Basic idea of spread!
 
-        float f = 1f;
-        float shotsFired = 1.2f;
+        float crouchFactor = 1f;
+        float recoilFactor = 1.2f;
 
         if (FPSWalker.crouched)
         {
-            f = 0.75f;
+            crouchFactor = 0.75f;
         }
         else
         {
-            f = 1f;
+            crouchFactor = 1f;
         }
 
         // Spread is cut to a fifth when zoomed in semi, a third when zoomed otherwise, and a half
@@ -1882,42 +1882,42 @@ public class Weapon : MonoBehaviour
         {
             if (fireModeSelectable && semiAuto)
             {
-                currentSpread = (shotSpread / 5f) * f;
+                currentSpread = (shotSpread / 5f) * crouchFactor;
             }
             else
             {
-                currentSpread = (shotSpread / 3f) * f;
+                currentSpread = (shotSpread / 3f) * crouchFactor;
             }
         }
         else if (fireModeSelectable && semiAuto)
         {
-            currentSpread = (shotSpread / 2f) * f;
+            currentSpread = (shotSpread / 2f) * crouchFactor;
         }
         else
         {
-            currentSpread = shotSpread * f;
+            currentSpread = shotSpread * crouchFactor;
         }
 
         if (useRecoilIncrease)
         {
             if (multiBarrelSmokeShots > shotsBeforeRecoil)
             {
-                shotsFired = Mathf.Pow(multiBarrelSmokeShots - (shotsBeforeRecoil - 1), shotsFired / aimDirRecoilIncrease);
+                recoilFactor = Mathf.Pow(multiBarrelSmokeShots - (shotsBeforeRecoil - 1), recoilFactor / aimDirRecoilIncrease);
             }
             else
             {
-                shotsFired = 1.2f;
+                recoilFactor = 1.2f;
             }
         }
         else
         {
-            shotsFired = 1f;
+            recoilFactor = 1f;
         }
 
         // Spread is a random offset in [-spread, spread] on each axis around a forward of 1, so it
         // is roughly the tangent of the deflection angle.
-        float sideAmount = (1f - 2f * UnityEngine.Random.value) * currentSpread * shotsFired;
-        float upAmount = (1f - 2f * UnityEngine.Random.value) * currentSpread * shotsFired;
+        float sideAmount = (1f - 2f * UnityEngine.Random.value) * currentSpread * recoilFactor;
+        float upAmount = (1f - 2f * UnityEngine.Random.value) * currentSpread * recoilFactor;
         float forwardAmount = 1f;
 
         return myTransform.TransformDirection(new Vector3(sideAmount, upAmount, forwardAmount));

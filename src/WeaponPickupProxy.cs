@@ -20,10 +20,10 @@ public class WeaponPickupProxy : ComponentProxy
 
     public override UnityEngine.Component PasteProxyValuesIntoComponent(UnityEngine.Component c)
     {
-        WeaponPickup inv = (WeaponPickup)c;
-        inv.weaponNumber = this.weaponNumber;
-        inv.removeOnUse = this.removeOnUse;
-        return inv;
+        WeaponPickup pickup = (WeaponPickup)c;
+        pickup.weaponNumber = this.weaponNumber;
+        pickup.removeOnUse = this.removeOnUse;
+        return pickup;
     }
 
     /// <summary>

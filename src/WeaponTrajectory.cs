@@ -19,15 +19,15 @@ public class WeaponTrajectory : MonoBehaviour
 
     private Vector3 crosshairPosition;
 
-    //Dotcam
-    private GameObject dotCamera;
+    //Trajectory dummy
+    private GameObject trajectoryDummy;
 
     //Crosshair UI
     [SerializeField, ReadOnly]
     private GameObject crosshairUI;
 
     //Arrow Projectile
-    private GameObject dummyProjectile;
+    private GameObject projectilePrefab;
 
     //Dummy balls
     public Coroutine invokeDummyBall;
@@ -42,8 +42,8 @@ public class WeaponTrajectory : MonoBehaviour
     private GameObject crosshairAtMesh;
 
 
-    //Dotcam
-    private TrailRenderer dotCamTrail;
+    //Trail of the trajectory dummy
+    private TrailRenderer dummyTrail;
 
     //Bow on/off using dots
     [SerializeField]
@@ -79,7 +79,7 @@ public class WeaponTrajectory : MonoBehaviour
         // OnEnable.
         Invoke("FirstTimeCoroutine", 1.0f);
         crosshairUI = FindGameObject("crosshairs_icon");
-        dummyProjectile = (GameObject)gun.projectileObj;
+        projectilePrefab = (GameObject)gun.projectileObj;
 
         // One crosshair instance is reused for every enemy hit. It stays hidden until the first
         // hit.
@@ -111,67 +111,67 @@ public class WeaponTrajectory : MonoBehaviour
     }
 
     //Spawn trajectory object for the active weapon
-    private void GetWeapon()
+    private void LaunchDummy()
     {
         id = player.weaponManager.activeWeapon.id;
         // The dummy gets the real projectile's mass, so the same impulse gives the same launch
         // speed. With arrowMaxPower 20 and mass 2, the start speed is 10 units/s.
-        arrowMass = dummyProjectile.GetComponent<Rigidbody>().mass;
+        arrowMass = projectilePrefab.GetComponent<Rigidbody>().mass;
 
         if (isUsingDots)
         {
-            dotCamera = new GameObject();
-            dotCamera.name = "TrajectoryGenerator";
-            dotCamera.AddComponent<Rigidbody>();
-            dotCamera.GetComponent<Rigidbody>().mass = arrowMass;
-            dotCamera.AddComponent<BoxCollider>();
+            trajectoryDummy = new GameObject();
+            trajectoryDummy.name = "TrajectoryGenerator";
+            trajectoryDummy.AddComponent<Rigidbody>();
+            trajectoryDummy.GetComponent<Rigidbody>().mass = arrowMass;
+            trajectoryDummy.AddComponent<BoxCollider>();
             // A disabled collider takes no part in contacts, so the dummy cannot push or block
             // anything.
-            dotCamera.GetComponent<BoxCollider>().isTrigger = true;
-            dotCamera.GetComponent<BoxCollider>().enabled = false;
-            dotCamera.AddComponent<ConstantForce>();
+            trajectoryDummy.GetComponent<BoxCollider>().isTrigger = true;
+            trajectoryDummy.GetComponent<BoxCollider>().enabled = false;
+            trajectoryDummy.AddComponent<ConstantForce>();
             // ConstantForce adds negativeGravity on y every physics step, on top of the
             // Rigidbody's own gravity.
-            dotCamera.GetComponent<ConstantForce>().force = new Vector3(0f, gameObject.GetComponent<Weapon>().negativeGravity, 0f);
-            dotCamera.AddComponent<TrajectoryDot>();
+            trajectoryDummy.GetComponent<ConstantForce>().force = new Vector3(0f, gameObject.GetComponent<Weapon>().negativeGravity, 0f);
+            trajectoryDummy.AddComponent<TrajectoryDot>();
 
             // For any weapon other than the bow, the dot script is switched off and every dot is
             // hidden and reset to the origin.
             if (id != WeaponID.Bow)
             {
-                dotCamera.GetComponent<TrajectoryDot>().enabled = false;
+                trajectoryDummy.GetComponent<TrajectoryDot>().enabled = false;
                 for(int i = 0;i < dotsPool.Count;i++)
                 {
                     dotsPool[i].transform.position = Vector3.zero;
                     dotsPool[i].SetActive(false);
                 }
             }
-            dotCamera.GetComponent<TrajectoryDot>().dotsPool = dotsPool;
-            dotCamera.GetComponent<TrajectoryDot>().id = gun.id;
+            trajectoryDummy.GetComponent<TrajectoryDot>().dotsPool = dotsPool;
+            trajectoryDummy.GetComponent<TrajectoryDot>().id = gun.id;
         }
         else
         {
             // The prefab must carry a Rigidbody, BoxCollider and ConstantForce, or the lines below
             // throw NullReferenceException.
-            dotCamera = Instantiate(dummyObject, gun.projectilePointOfOrigin.transform.position, Quaternion.identity);
-            dotCamera.GetComponent<Rigidbody>().mass = arrowMass;
-            dotCamera.GetComponent<BoxCollider>().isTrigger = true;
-            dotCamera.GetComponent<BoxCollider>().enabled = false;
-            dotCamera.GetComponent<ConstantForce>().force = new Vector3(0f, gameObject.GetComponent<Weapon>().negativeGravity, 0f);
-            dotCamTrail = dotCamera.GetComponent<TrailRenderer>();
+            trajectoryDummy = Instantiate(dummyObject, gun.projectilePointOfOrigin.transform.position, Quaternion.identity);
+            trajectoryDummy.GetComponent<Rigidbody>().mass = arrowMass;
+            trajectoryDummy.GetComponent<BoxCollider>().isTrigger = true;
+            trajectoryDummy.GetComponent<BoxCollider>().enabled = false;
+            trajectoryDummy.GetComponent<ConstantForce>().force = new Vector3(0f, gameObject.GetComponent<Weapon>().negativeGravity, 0f);
+            dummyTrail = trajectoryDummy.GetComponent<TrailRenderer>();
             // Removed a second after launch, as TrajectoryDot removes the dots' dummy.
-            Destroy(dotCamera, 1f);
+            Destroy(trajectoryDummy, 1f);
         }
         
 
         // Orientation is set before the impulse because AddRelativeForce pushes along the local z
         // axis, which is gun.direction here.
-        dotCamera.transform.forward = gun.direction;
+        trajectoryDummy.transform.forward = gun.direction;
 
-		dotCamera.transform.position = gun.projectilePointOfOrigin.transform.position;
-        dotCamera.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 0, gun.arrowMaxPower), ForceMode.Impulse);
+		trajectoryDummy.transform.position = gun.projectilePointOfOrigin.transform.position;
+        trajectoryDummy.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(0, 0, gun.arrowMaxPower), ForceMode.Impulse);
         // Parenting after launch makes the dummy follow the projectile origin's transform.
-        dotCamera.transform.parent = gun.projectilePointOfOrigin.transform;
+        trajectoryDummy.transform.parent = gun.projectilePointOfOrigin.transform;
     }
 
 
@@ -216,7 +216,7 @@ public class WeaponTrajectory : MonoBehaviour
         
         while (true)
         {
-            GetWeapon();
+            LaunchDummy();
 
             yield return new WaitForRealSeconds(timeBetweenDummies);
         }

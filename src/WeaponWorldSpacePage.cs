@@ -215,12 +215,12 @@ public class WeaponWorldSpacePage : MonoBehaviour
 		UIWeapon rightWeapon = weapon [selectedWeaponIndex + 1];
 		// The weapon two slots to the right starts off-screen at 2x and slides into the right
 		// slot.
-		UIWeapon leftPreLeftWeapon = IndexUtility.Right (weapon, selectedWeaponIndex, 2) ? weapon [selectedWeaponIndex + 2] : null;
+		UIWeapon farRightWeapon = IndexUtility.Right (weapon, selectedWeaponIndex, 2) ? weapon [selectedWeaponIndex + 2] : null;
 
-		if (leftPreLeftWeapon)
+		if (farRightWeapon)
         {
-			leftPreLeftWeapon.localPosition = new Vector3 (spacing.x * 2, spacing.y, -spacing.z);
-			leftPreLeftWeapon.SetActive(true);
+			farRightWeapon.localPosition = new Vector3 (spacing.x * 2, spacing.y, -spacing.z);
+			farRightWeapon.SetActive(true);
 		}
 
 		// The incoming weapon turns opaque at once, while the outgoing centre stays opaque until
@@ -235,9 +235,9 @@ public class WeaponWorldSpacePage : MonoBehaviour
 			}
 			Move(centerWeapon, new Vector3(-spacing.x, spacing.y, -spacing.z));
 			Move(rightWeapon, Vector3.zero);
-            if (leftPreLeftWeapon)
+            if (farRightWeapon)
             {
-				Move(leftPreLeftWeapon, new Vector3(spacing.x, spacing.y, -spacing.z));
+				Move(farRightWeapon, new Vector3(spacing.x, spacing.y, -spacing.z));
 			}
 			yield return null; 
 		} while(rightWeapon.localPosition != Vector3.zero);
@@ -269,12 +269,12 @@ public class WeaponWorldSpacePage : MonoBehaviour
 		// IndexUtility.Left.
 		UIWeapon leftWeapon = weapon [selectedWeaponIndex - 1];
 		// The weapon two slots to the left enters from -2x into the left slot.
-		UIWeapon rightPreRighttWeapon = IndexUtility.Left (weapon, selectedWeaponIndex, 2) ? weapon [selectedWeaponIndex - 2] : null;
+		UIWeapon farLeftWeapon = IndexUtility.Left (weapon, selectedWeaponIndex, 2) ? weapon [selectedWeaponIndex - 2] : null;
 
-        if (rightPreRighttWeapon)
+        if (farLeftWeapon)
         {
-			rightPreRighttWeapon.localPosition = new Vector3(-spacing.x * 2, spacing.y, -spacing.z);
-			rightPreRighttWeapon.SetActive(true);
+			farLeftWeapon.localPosition = new Vector3(-spacing.x * 2, spacing.y, -spacing.z);
+			farLeftWeapon.SetActive(true);
 		}
 
 		SetDiffuse(leftWeapon);
@@ -287,9 +287,9 @@ public class WeaponWorldSpacePage : MonoBehaviour
 			}
 			Move (centerWeapon, new Vector3 (spacing.x, spacing.y, -spacing.z));
 			Move (leftWeapon, Vector3.zero);
-            if (rightPreRighttWeapon)
+            if (farLeftWeapon)
             {
-				Move (rightPreRighttWeapon, new Vector3 (-spacing.x, spacing.y, -spacing.z));
+				Move (farLeftWeapon, new Vector3 (-spacing.x, spacing.y, -spacing.z));
 			}
 			yield return null; 
 		} while(leftWeapon.localPosition != Vector3.zero);

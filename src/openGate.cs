@@ -14,7 +14,7 @@ public class openGate : MonoBehaviour
 	/// <summary>
 	/// Polls trigger1.broken every checkTimer seconds instead of every frame.
 	/// </summary>
-	float checkTimer1;
+	float timeSinceCheck;
 	public float checkTimer;
 	public GameObject lockIndicator;
 
@@ -29,11 +29,11 @@ public class openGate : MonoBehaviour
 
     void Update()
     {
-        checkTimer1 += Time.deltaTime;
-        if (checkTimer1 >= checkTimer)
+        timeSinceCheck += Time.deltaTime;
+        if (timeSinceCheck >= checkTimer)
         {
             Check();
-            checkTimer1 = 0;
+            timeSinceCheck = 0;
         }
     }
 

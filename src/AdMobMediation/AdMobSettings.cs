@@ -16,7 +16,7 @@ using UnityEngine;
  
 public class AdMobSettings : ScriptableObject
 {
-    private const string largeFolderPath = "RenvoNix/AdMobMediation/Scripts/Advertising";
+    private const string settingsPathExceptFinalFolder = "RenvoNix/AdMobMediation/Scripts/Advertising";
     private const string resourcesFinalFolder = "Resources";
     private const string instanceName = "AdMobSettings";
     private const string assetExtension = "asset";
@@ -40,7 +40,7 @@ public class AdMobSettings : ScriptableObject
             if (_current == null)
             {
                 _current = AdNetworkSettingsHelper.GetResourceInstance<AdMobSettings>(
-                    largeFolderPath,
+                    settingsPathExceptFinalFolder,
                     resourcesFinalFolder,
                     instanceName,
                     assetExtension);
