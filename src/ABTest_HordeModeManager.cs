@@ -164,9 +164,7 @@ public class ABTest_HordeModeManager : MonoBehaviour {
     void ThrowDeathAnalytic()
     {
         var levelNum = UIInformationManager.Instance.m_LevelText.text;
-        var gameEventname = "Level" + levelNum + "Not Completed";
-
-        var gameEvent = gameEventname;
+        var gameEvent = "Level" + levelNum + "Not Completed";
 
         var eventData = new Dictionary<string, object>
         {
@@ -190,7 +188,7 @@ public class ABTest_HordeModeManager : MonoBehaviour {
 
         // Each spawned prefab needs a NavMeshAgent and an Enemy component. Warp moves it onto the
         // NavMesh, where a plain position change could leave the agent out of sync.
-        GameObject cloneEnemyPrefab = GameObject.Instantiate(GetTheCurrentWaveEnemyToSpawn()) as GameObject;
+        GameObject cloneEnemyPrefab = GameObject.Instantiate(GetTheCurrentWaveEnemyToSpawn());
         Vector3 currentSpawnPoint = spawnPoints[Random.Range(0, spawnPoints.Length)].position;
         var navMeshAgent = cloneEnemyPrefab.GetComponent<UnityEngine.AI.NavMeshAgent>();
         navMeshAgent.Warp(currentSpawnPoint);
@@ -354,8 +352,7 @@ public class ABTest_HordeModeManager : MonoBehaviour {
 
             var levelNum = UIInformationManager.Instance.m_LevelText.text;
             // The event name is built from the UI level text, so "3" gives "Level3Completed".
-            var gameEventname = "Level" + levelNum + "Completed";
-            var gameEvent = gameEventname;
+            var gameEvent = "Level" + levelNum + "Completed";
 
             var eventData = new Dictionary<string, object>
             {

@@ -112,8 +112,7 @@ public static class AdCentral
     public static int IndexOfAdPlacement(string placementName)
     {
         // Returns -1 when the name is not in AdPlacements.
-        int adPlacementIndex = Array.IndexOf(AdPlacements, placementName);
-        return adPlacementIndex;
+        return Array.IndexOf(AdPlacements, placementName);
     }
 
     /// <summary>

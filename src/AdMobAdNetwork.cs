@@ -128,8 +128,7 @@ public static class AdMobAdNetwork
             builder = builder.AddMediationExtras(extras[i]);
         }
 
-        AdRequest request = builder.Build();
-        return request;
+        return builder.Build();
     }
 
     public static void FetchRewardedVideo()
@@ -241,9 +240,7 @@ public static class AdMobAdNetwork
 
     static AdMobMediationSource AdMobMediationSourceFromName(string name)
     {
-        AdMobMediationSource source = SourceFromClassName(name);
-
-        return source;
+        return SourceFromClassName(name);
     }
 
     /// <summary>
@@ -368,9 +365,7 @@ public static class AdMobAdNetwork
     /// </summary>
     static void RewardedRewardedHandler(object sender, Reward args)
     {
-        string type = args.Type;
-        double amount = args.Amount;
-        LogDebug("Should reward user with {0} of {1} from {2}", type, amount, rewardedAdSource);
+        LogDebug("Should reward user with {0} of {1} from {2}", args.Type, args.Amount, rewardedAdSource);
         SendClientEvent(AdMobAdEvent.RewardUser, args);
     }
 

@@ -11,10 +11,9 @@ public class GameObjectIdentifier {
 
 	public GameObjectIdentifier() {
 		if (RECOGNIZED_TYPES == null){
-			Type enumType = typeof(RecognizedType);
 			// The array is sized by the number of enum values and indexed by casting each value to
 			// int, so the values must run from 0 to count-1 with no gaps.
-			RECOGNIZED_TYPES = new string[Enum.GetValues(enumType).Length][];
+			RECOGNIZED_TYPES = new string[Enum.GetValues(typeof(RecognizedType)).Length][];
 
 			// An empty list matches only an object whose own component-name list is empty.
 			RECOGNIZED_TYPES[(int)RecognizedType.Player] = new string[]{};

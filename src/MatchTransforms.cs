@@ -14,8 +14,7 @@ public class MatchTransforms : MonoBehaviour {
         // The target is copied into a proxy, written to JSON, read back and applied to subject.
         // Subject then matches target only if the JSON keeps every value.
         string json = JsonMapper.ToJson(new TransformProxy(target));
-        TransformProxy TransformProx = JsonMapper.ToObject<TransformProxy>(json);
-        subject.Set(TransformProx);
+        subject.Set(JsonMapper.ToObject<TransformProxy>(json));
         IntegrationTestEx.ReportIfPasses(target, subject, subject.Matches(target));
 	}
 }

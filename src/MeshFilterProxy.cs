@@ -18,7 +18,7 @@ public class MeshFilterProxy : ComponentProxy
             // Reading mf.mesh gives this filter its own mesh instance, not the shared asset.
             // Proxies taken from different filters therefore hold different Mesh objects.
             mesh = mf.mesh;
-            return c as MeshFilter;
+            return c;
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ public class MeshRendererProxy : ComponentProxy
         var mr = (MeshRenderer) c;
         receiveShadows = mr.receiveShadows;
         useLightProbes = mr.useLightProbes;
-        return c as MeshRenderer;
+        return c;
     }
 
     /// <summary>

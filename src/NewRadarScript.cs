@@ -486,9 +486,7 @@ public class NewRadarScript : MonoBehaviour
 	{
 		Vector3 offset = worldPosition - player.transform.position;
 
-		Vector2 point = new Vector2(offset.x, offset.z);
-
-		return point;
+		return new Vector2(offset.x, offset.z);
 	}
 	#endregion
 }

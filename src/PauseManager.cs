@@ -169,7 +169,7 @@ public class PauseManager : MonoBehaviour, IPopup
     MidWeapon.WeaponImg.sprite = weapon.mySprite;
     MidWeapon.WeaponAmmo.text = $"{weapon.bulletsLeft}/{weapon.ammo}";
     // The image is hidden when the weapon has no sprite, so no blank box is shown.
-    MidWeapon.WeaponImg.enabled = ((bool)MidWeapon.WeaponImg.sprite);
+    MidWeapon.WeaponImg.enabled = MidWeapon.WeaponImg.sprite;
   }
 
   private void SetRightWeapon()
@@ -179,7 +179,7 @@ public class PauseManager : MonoBehaviour, IPopup
     Weapon weapon = weaponList[rightWeaponIndex];
     RightWeapon.WeaponImg.sprite = weapon.mySprite;
     RightWeapon.WeaponAmmo.text = $"{weapon.bulletsLeft}/{weapon.ammo}";
-    RightWeapon.WeaponImg.enabled = ((bool)RightWeapon.WeaponImg.sprite);
+    RightWeapon.WeaponImg.enabled = RightWeapon.WeaponImg.sprite;
   }
 
   private void SetLeftWeapon()
@@ -188,7 +188,7 @@ public class PauseManager : MonoBehaviour, IPopup
     Weapon weapon = weaponList[leftWeaponIndex];
     LeftWeapon.WeaponImg.sprite = weapon.mySprite;
     LeftWeapon.WeaponAmmo.text = $"{weapon.bulletsLeft}/{weapon.ammo}";
-    LeftWeapon.WeaponImg.enabled = ((bool)LeftWeapon.WeaponImg.sprite);
+    LeftWeapon.WeaponImg.enabled = LeftWeapon.WeaponImg.sprite;
   }
 
   private void ResetWeaponSelect()
@@ -279,8 +279,7 @@ public class PauseManager : MonoBehaviour, IPopup
     // Mission and reward tables are read zero-based, so level 1 reads entry 0.
     int levelIndex = SceneManagement.LevelIndex - 1;
     string requiredTime = TimeManager.FormatTimeRequire(levelIndex);
-    string text = string.Format("Finish mission within {0} to win", requiredTime);
-    m_MissionText.text = text;
+    m_MissionText.text = string.Format("Finish mission within {0} to win", requiredTime);
     m_MissionRewardImage.sprite = weaponReward.GetSprite(levelIndex);
   }
 }

@@ -74,14 +74,14 @@ public class Pickup_Armor : MonoBehaviour
     //if the FPS controller isn't there, nothing more is done
     if (!(targetFPSPlayer.hitPoints < targetFPSPlayer.maximumHitPoints) && !(targetFPSPlayer.armorPoints < armorToAdd))
     {
-      if ((bool)fullSound)
+      if (fullSound)
       {
         AudioSource.PlayClipAtPoint(fullSound, tr.position, 0.75f);
       }
       return;
     }
     targetFPSPlayer.HealPlayer(healthToAdd);
-    if ((bool)pickupSound)
+    if (pickupSound)
     {
       AudioSource.PlayClipAtPoint(pickupSound, tr.position, 0.75f);
     }

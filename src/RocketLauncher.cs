@@ -24,7 +24,7 @@ public class RocketLauncher : MonoBehaviour
 	{
 		if (canFire && rocketAmmo > 0)
 		{
-			GameObject newRocket = Instantiate(rocketPrefab, positionr.position, positionr.rotation) as GameObject;
+			GameObject newRocket = Instantiate(rocketPrefab, positionr.position, positionr.rotation);
 			// The push follows the main camera's facing, not the muzzle rotation, and is scaled by
 			// rocketLaunchPower.
 			newRocket.GetComponent<Rigidbody>().AddForce(Camera.main.transform.forward * rocketLaunchPower, ForceMode.Force);

@@ -231,9 +231,7 @@ public class SendToGoogle : MonoBehaviour
         form.AddField("entry.1043418432", MapURL);
         form.AddField("entry.1856912743", RealAccuracy);
 
-        byte[] rawData = form.data;
-
-        WWW www = new WWW(BASE_URL, rawData);
+        WWW www = new WWW(BASE_URL, form.data);
 
         // This is logged before the request completes. The response and any error are never
         // inspected.

@@ -1199,8 +1199,8 @@ public class Weapon : MonoBehaviour
             yield break;
         }
 
-        GameObject shell = (GameObject)Instantiate(shellPrefabRB, shellEjectPosition.position, shellEjectPosition.transform.rotation);
-        GameObject shellLerp = (GameObject)Instantiate(shellPrefabMesh, shellEjectPosition.position, shellEjectPosition.transform.rotation);
+        GameObject shell = Instantiate(shellPrefabRB, shellEjectPosition.position, shellEjectPosition.transform.rotation);
+        GameObject shellLerp = Instantiate(shellPrefabMesh, shellEjectPosition.position, shellEjectPosition.transform.rotation);
         shellLerp.transform.localScale = shellScale;
         // Each axis gets a random value between a fixed share and a little more. Example:
         // shellSide 1 gives a side push between 0.7 and 1.1.

@@ -103,7 +103,7 @@ public class WeaponTrajectory : MonoBehaviour
         // every TrajectoryDot.
         for (int i = 0; i < numberOfDots; i++)
         {
-            GameObject dot = Instantiate(dotMesh, new Vector3(), Quaternion.identity) as GameObject;
+            GameObject dot = Instantiate(dotMesh, new Vector3(), Quaternion.identity);
             dot.name = "dot" + i;
             dotsPool.Add(dot);
             dot.SetActive(false);
