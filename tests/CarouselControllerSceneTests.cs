@@ -6,7 +6,7 @@ using Xunit;
 
 public class CarouselControllerSceneTests : EngineTest
 {
-    // ---- 1. weapon upgrade carousel ----
+    // ---- weapon upgrade carousel ----
 
     static readonly Vector3 Spacing = new Vector3(0.6f, 0f, 0.8f); // one slot is one unit away
     readonly Material diffuse = new Material(Shader.Find("Diffuse")), transparent = new Material(Shader.Find("Transparent"));
@@ -118,7 +118,7 @@ public class CarouselControllerSceneTests : EngineTest
         Assert.Equal("W2", weaponName.text);
         AssertNoScriptErrors();
     }
-    // ---- 2. character controller ----
+    // ---- character controller ----
 
     Animator animator;
     Transform character;
@@ -220,14 +220,13 @@ public class CarouselControllerSceneTests : EngineTest
         Assert.False(animator.GetBool("IsRestless"));
         AssertNoScriptErrors();
     }
-    // ---- 3. scene helpers ----
+    // ---- scene helpers ----
 
     static void AddScenes(params string[] names)
     {
         foreach (string name in names)
         {
-            string sceneName = name;
-            EngineHost.AddScene(sceneName, () => new GameObject(sceneName + "Root"));
+            EngineHost.AddScene(name, () => new GameObject(name + "Root"));
         }
     }
 

@@ -166,10 +166,10 @@ public class PlayerHudTests : EngineTest
     {
         Weapon gun = GameObject.Find("Gun").GetComponent<Weapon>();
         gun.id = WeaponID.Crossbow; gun.unlocked = true;
-        foreach (var (name, id, unlocked, left) in new[] { ("Knife", WeaponID.Bow, true, 2), ("Locked", WeaponID.FireBow, false, 4), ("Fists", WeaponID.None, true, 5), ("Pistol", WeaponID.IceBow, true, 3) })
+        foreach (var (name, id, unlocked, bulletsLeft) in new[] { ("Knife", WeaponID.Bow, true, 2), ("Locked", WeaponID.FireBow, false, 4), ("Fists", WeaponID.None, true, 5), ("Pistol", WeaponID.IceBow, true, 3) })
         {
             Weapon w = Object.Instantiate(gun, gun.transform.parent);
-            w.name = name; w.id = id; w.unlocked = unlocked; w.startedWeapon = false; w.bulletsLeft = left; w.ammo = left * 10;
+            w.name = name; w.id = id; w.unlocked = unlocked; w.startedWeapon = false; w.bulletsLeft = bulletsLeft; w.ammo = bulletsLeft * 10;
         }
     }
 

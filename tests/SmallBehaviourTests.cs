@@ -160,7 +160,7 @@ public class SmallBehaviourTests : EngineTest
         go.SendMessage("OnDrawGizmosSelected"); // as the editor does for the selection
         Gizmos.Call call = Assert.Single(Gizmos.calls);
         Assert.Equal("WireSphere", call.kind);
-        Assert.Equal(new Vector3(1f, 2f, 3f), call.a);
+        Assert.Equal(new Vector3(1f, 2f, 3f), call.center);
         Assert.Equal(20f, call.radius);
         Assert.Equal(Color.blue, call.color);
         AssertNoScriptErrors();

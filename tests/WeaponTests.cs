@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The weapon jobs, each on the level of example/LevelScene.cs (rifle: 30/150, 25 damage, one shot a 0.1 s).</summary>
+/// <summary>The weapon tests, each on the level of example/LevelScene.cs (rifle: 30/150, 25 damage, one shot a 0.1 s).</summary>
 public class WeaponTests : EngineTest
 {
     Weapon gun;
@@ -35,7 +35,6 @@ public class WeaponTests : EngineTest
         EngineHost.Run(0.2f);
     }
 
-    // Sets a serialized field as the editor would.
     [Fact]
     public void HoldingFireShootsOncePerIntervalAndKillsTheEnemy()
     {

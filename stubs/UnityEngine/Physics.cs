@@ -145,13 +145,13 @@ namespace UnityEngine
             Transform tr = box.transform;
             Vector3 o = tr.InverseTransformPoint(origin);
             Vector3 d = tr.InverseTransformPoint(origin + dir) - o;
-            Vector3 zero = tr.TransformPoint(Vector3.zero);
+            Vector3 worldOrigin = tr.TransformPoint(Vector3.zero);
             float tEnter = float.NegativeInfinity, tExit = float.PositiveInfinity;
             int axisEnter = -1; float signEnter = 0f;
             for (int i = 0; i < 3; i++)
             {
                 Vector3 unit = Vector3.zero; unit[i] = 1f;
-                float scale = (tr.TransformPoint(unit) - zero).magnitude;
+                float scale = (tr.TransformPoint(unit) - worldOrigin).magnitude;
                 float half = Math.Abs(box.size[i]) * 0.5f + (scale > 0f ? radius / scale : 0f);
                 float lo = -half, hi = half;
                 if (Math.Abs(d[i]) < 1e-9f)

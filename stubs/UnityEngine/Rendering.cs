@@ -238,7 +238,7 @@ namespace UnityEngine
         public struct Call
         {
             public string kind;
-            public Vector3 a;
+            public Vector3 center;
             public float radius;
             public Color color;
         }
@@ -247,7 +247,7 @@ namespace UnityEngine
         public static Color color = Color.white;
         static void HostReset() { calls.Clear(); color = Color.white; }
 
-        static void Add(string kind, Vector3 a, float radius) { calls.Add(new Call { kind = kind, a = a, radius = radius, color = color }); }
+        static void Add(string kind, Vector3 center, float radius) { calls.Add(new Call { kind = kind, center = center, radius = radius, color = color }); }
         public static void DrawWireSphere(Vector3 center, float radius) { Add("WireSphere", center, radius); }
     }
 }
