@@ -426,7 +426,7 @@ public class Weapon : MonoBehaviour
                 muzzleLightFadeSpeedBase = 2f;
             }
 
-            // Layer 18 is removed so the second ray from a water surface (line 1358) passes
+            // Layer 18 is removed so the second ray from a water surface (in FireOneShot) passes
             // through water to what lies below.
             ignoreBulletMask = bulletMask & ~(1 << 18);
             shootStartTime = -1f;
@@ -1305,8 +1305,8 @@ public class Weapon : MonoBehaviour
 
                     Debug.Log("Firing step C---------------------------------------------");
                     // The timestamp is nudged back by a twentieth of a frame so that, with
-                    // fireRate equal to a multiple of the frame time, the next Fire() check at
-                    // line 1175 is not lost to float rounding.
+                    // fireRate equal to a multiple of the frame time, the next Fire() check of
+                    // shootStartTime + fireRate is not lost to float rounding.
                     shootStartTime = Time.time - Time.deltaTime / 20f;
                     shooting = true;
                 }
@@ -1743,8 +1743,8 @@ public class Weapon : MonoBehaviour
                 }
 
                 // clipMissingBullets was taken before this pass loaded, so the coroutine restarts
-                // after the last shell too; that restart waits at line 1590 and then ends at line
-                // 1652 once nothing is missing.
+                // after the last shell too; that restart waits reloadTime and then ends with its
+                // yield break once nothing is missing.
                 if (clipMissingBullets > 0)
                 {
                   StartCoroutine("Reload");
